@@ -1,0 +1,22 @@
+using UnityEngine;
+using System.Collections;
+
+//Class used to assign the Center of gravity of the excavator
+public class AssignCOG : MonoBehaviour {
+
+    public Rigidbody rigidBody;
+
+	// Use this for initialization
+	void Start ()
+    {
+        // Sets the rigidbody's centre of mass, in its local space, to this transform's local
+        // position.
+        rigidBody.centerOfMass = transform.localPosition;
+	}
+
+    IEnumerable Update()
+    {
+        yield return 1;
+        gameObject.SetActive(false);
+    }
+}
