@@ -11,7 +11,7 @@ public class ChuksMessageForJoyStick : ChuksMessageScript
 		// match the chosen control style.
 		ChuksMessageScript.count++;
 		
-		if(GameStateManager.Instance.profileManager.GetCurrentProfile().options.type == OptionsData.ControlStyle.ISO)
+		if(GameStateManager.Instance.profileManager.GetCurrentProfile().options.type == OptionsData.ControlType.ISO)
 			ChuksMessages[0].chuksMessageIndex = ISOMessageIndex;
 		else
 			ChuksMessages[0].chuksMessageIndex = SAEMessageIndex;

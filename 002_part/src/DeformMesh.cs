@@ -47,7 +47,7 @@ public class DeformMesh {
 		mesh.RecalculateNormals();
 		mesh.RecalculateBounds ();
 		mF.sharedMesh = mesh;
-		sharedMesh.name = mesh.name;
+		mesh.name = sharedMesh.name;
 
 		// vertices holds world-space points for the ray tests; pVertices holds the same points in
 		// local space and is what gets written to the mesh.
@@ -85,19 +85,20 @@ public class DeformMesh {
 	public void CalculateNormals(bool useVertexList) {
 		if (useVertexList) {
 			for (int i = 0; i < DeformedVertices.Count; i++) {
-				Normals[i] = Vector3.zero;
-				int[] neighbourTri = triList[i];
+				int k = DeformedVertices[i];
+				Normals[k] = Vector3.zero;
+				int[] neighbourTri = triList[k];
 				for (int j = 0; j < neighbourTri.Length; j++) {
 					int triVer=neighbourTri[j] * 3;
 					Vector3 v0 = vertices[triangles[triVer]];
 					Vector3 v1 = vertices[triangles[triVer + 1]];
 					Vector3 v2 = vertices[triangles[triVer + 2]];
-					Vector3 e0 = (v1 - v2);
-					Vector3 e1 = (v0 - v2);
+					Vector3 e0 = (v1 - v0);
+					Vector3 e1 = (v2 - v0);
 					Vector3 crs = (Vector3.Cross (e0, e1));
-                    Normals[i] = crs;
+                    Normals[k] += crs.normalized;
                 }
-                Normals[i].Normalize();
+                Normals[k].Normalize();
             }
 		} else {
 			Normals = new Vector3[mesh.vertexCount];

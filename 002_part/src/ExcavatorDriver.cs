@@ -49,12 +49,12 @@ public class ExcavatorDriver : MonoBehaviour {
 
     /// <summary>
     /// Scales the joints on the right stick by how far it is deflected. For example, a base speed
-    /// of 10 and an extent of 0.5 give a host Speed of 5. The ProfessionalGaming layout puts stick
+    /// of 10 and an extent of 0.5 give a host Speed of 5. The SAE layout puts stick
     /// and bucket on the right; the other layout puts boom and bucket there.
     /// </summary>
     public void SetRightExtent(float extent) {
         if (MonoSingleton<GameStateManager>.Instance.profileManager.GetCurrentProfile().options.type ==
-            ProfileOptions.JoyStickProfileOptions.JoyStickType.ProfessionalGaming) {
+            OptionsData.ControlType.SAE) {
             this.Stick.rotateObjHost.Speed = (this.Stick.speed * extent);
             this.Bucket.rotateObjHost.Speed = (this.Bucket.speed * extent);
         } else {
@@ -64,12 +64,12 @@ public class ExcavatorDriver : MonoBehaviour {
     }
 
     /// <summary>
-    /// Same scaling for the left stick. ProfessionalGaming maps it to cab and boom; the other
+    /// Same scaling for the left stick. SAE maps it to cab and boom; the other
     /// layout maps it to stick and cab.
     /// </summary>
     public void SetLeftExtent(float extent) {
         if (MonoSingleton<GameStateManager>.Instance.profileManager.GetCurrentProfile().options.type ==
-            ProfileOptions.JoyStickProfileOptions.JoyStickType.ProfessionalGaming) {
+            OptionsData.ControlType.SAE) {
             this.Cab.rotateObjHost.Speed = (this.Cab.speed * extent);
             this.Boom.rotateObjHost.Speed = (this.Boom.speed * extent);
         } else {

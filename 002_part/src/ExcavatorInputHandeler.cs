@@ -95,7 +95,7 @@ public class ExcavatorInputHandeler : JoyStickManager {
                 this.left.showRed = false;
                 switch (MonoSingleton<GameStateManager>.Instance.profileManager.GetCurrentProfile().options.type) {
                     case
-                        ProfileOptions.JoyStickProfileOptions.JoyStickType.ProfessionalGaming: {
+                        OptionsData.ControlType.SAE: {
                         this.driver.SetRightExtent(this.right.GetExtent());
                         // Only the signs of the stick axes are used; how far the stick is pushed
                         // reaches the joints through the extent call above. The negations set
@@ -134,7 +134,7 @@ public class ExcavatorInputHandeler : JoyStickManager {
                 bool leftXY = absLeftX > 0.3f && absLeftY > 0.3f;
                 switch (MonoSingleton<GameStateManager>.Instance.profileManager.GetCurrentProfile().options.type) {
                     case
-                        ProfileOptions.JoyStickProfileOptions.JoyStickType.ProfessionalGaming: {
+                        OptionsData.ControlType.SAE: {
                         // On a diagonal the stick shows red and no direction is changed, so the
                         // joints keep whatever direction they had before.
                         if (rightXY) {
@@ -169,7 +169,7 @@ public class ExcavatorInputHandeler : JoyStickManager {
                     }
                     default: {
                         // In this layout the extent is applied even on a diagonal, whereas in
-                        // ProfessionalGaming it is applied only when the input is not diagonal.
+                        // SAE it is applied only when the input is not diagonal.
                         this.driver.SetRightExtent(this.right.GetExtent());
                         if (rightXY) {
                             this.right.showRed = true;

@@ -139,7 +139,7 @@ public class FeePlayJobSelectionWindow : MonoBehaviour
 		// then the menu.
 		if(showLoading)
 		{
-			if(GameStateManager.Instance.profileManager.GetCurrentProfile().options.type == OptionsData.Type.ISO)
+			if(GameStateManager.Instance.profileManager.GetCurrentProfile().options.type == OptionsData.ControlType.ISO)
 			{
 				LoadingImageISO.Show();
 			}

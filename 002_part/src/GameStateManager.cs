@@ -289,13 +289,13 @@ public class GameStateManager : MonoSingleton<GameStateManager>
 	
 		/// <summary>
 		/// A pinch is a distance change above ZoomLength pixels per move; smaller changes are read
-		/// as a pan of the half-difference vector.
+		/// as a pan of the fingers' midpoint.
 		/// </summary>
 		void CheckForZoomOrPan(Touch t1, Touch t2)
 		{
 			Vector3 point1 = t1.position;
 			Vector3 point2 = t2.position;
-			Vector3 midPosition = point1-point2;
+			Vector3 midPosition = point1+point2;
 			float distance = Vector3.Distance(point1, point2);
 			// prevDistance only updates while both fingers move, so on a fresh pinch the first
 			// delta is measured from the previous gesture's last distance.

@@ -236,7 +236,7 @@ public class InGameGUI : MonoBehaviour
         {
             // A lower depth draws this GUI on top of other OnGUI scripts with a higher depth.
             GUI.depth = -2;
-            if (MonoSingleton<GameStateManager>.Instance.profileManager.GetCurrentProfile().options.type == Options.OptionsType.SCOOP_AND_EAT)
+            if (MonoSingleton<GameStateManager>.Instance.profileManager.GetCurrentProfile().options.type == OptionsData.ControlType.ISO)
                 LoadingImageISO.Show();
             else
                 LoadingImageSAE.Show();

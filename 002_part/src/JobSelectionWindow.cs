@@ -146,7 +146,7 @@ public class JobSelectionWindow : MonoBehaviour {
 			JobLockedBackButton.Show();
 		}else{
 			if(showLoading){
-				if(GameStateManager.Instance.profileManager.GetCurrentProfile().options.type==SAE.ISO){
+				if(GameStateManager.Instance.profileManager.GetCurrentProfile().options.type==OptionsData.ControlType.ISO){
 					LoadingImageISO.Show();
 				}else{
 					LoadingImageSAE.Show();

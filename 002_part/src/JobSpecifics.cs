@@ -1,5 +1,4 @@
 using UnityEngine;
-using GestureWorks;
 
 /// <summary>
 /// Per-job scene settings, pushed into the GameStateManager singleton each time this object is

@@ -88,7 +88,7 @@ public class LevelSelectWindow : MonoBehaviour {
 		// While loading, only the loading image is drawn, which also hides the buttons so they
 		// cannot be clicked again.
 		if(showLoading){
-			if(GameStateManager.Instance.profileManager.GetCurrentProfile().options.type==SAE.ISO){
+			if(GameStateManager.Instance.profileManager.GetCurrentProfile().options.type==OptionsData.ControlType.ISO){
 				LoadingImageISO.Show();
 			}else{
 				LoadingImageSAE.Show();

@@ -248,6 +248,8 @@ public class ProfileData : MonoBehaviour{
 	public void Delete(){
 		achievements.Delete(this.userName);
 		PlayerPrefs.DeleteKey(userName+"SC");
+		PlayerPrefs.DeleteKey(userName+"XP");
+		PlayerPrefs.DeleteKey(userName+"CS");
 		options.Delete(this.userName);
 
 		foreach(JobData j in  jobData){

@@ -17,11 +17,11 @@ public class SandboxTruckDroppingListener : MonoBehaviour
 	
 	public void LateUpdate()
 	{
-		// Arms once dirtAmount is 0 or more, then counts one scoop and fires the success state on
-		// the first frame the truck reports a drop.
+		// Arms once dirtAmount is 0 or more and no drop is showing, then counts one scoop and fires
+		// the success state on the first frame the truck reports a drop.
 		if (!readyForDrop)
 		{
-			if (diggingManager.dirtAmount >-1)
+			if (diggingManager.dirtAmount >-1 && !truckDropManager.justDropped)
 			{
 				readyForDrop = true;
 			}

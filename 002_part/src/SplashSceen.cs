@@ -60,8 +60,8 @@ public class SplashSceen : MonoBehaviour
 		}
 		else
 		{
-			// Runs only once the scale animation has overshot 1.
-			if(t > 1f)
+			// Runs once the scale animation has reached 1.
+			if(t >= 1f)
 			{
 				text.TextLabelUpdate();
 				

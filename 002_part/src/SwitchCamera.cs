@@ -84,10 +84,9 @@ public class SwitchCamera : MonoBehaviour {
 
 
         
-        // Disabled before the pause check, so a paused toggle still leaves the handler off.
-        cameraHandler.enabled = false;
         if (GameStateManager.Instance.IsPaused() && !cameraHandler.animating)
             return;
+        cameraHandler.enabled = false;
 
         
         // Blend starts from wherever the camera is now, so toggling mid-switch continues smoothly.

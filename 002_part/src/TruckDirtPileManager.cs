@@ -98,8 +98,8 @@ public class TruckDirtPileManager : MonoBehaviour
 	//Show the next dirt pile
 	public IEnumerator ShowNextDirtPile()
 	{
-		// Waits three frames before acting; when the truck is full it only sets justDropped, so
-		// MorphDirtPile waits 1.5 s and then clears it.
+		// Waits three frames before acting; when the truck is full it starts MorphDirtPile, which
+		// waits 1.5 s, then clears justDropped and ends the drop.
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
@@ -107,6 +107,7 @@ public class TruckDirtPileManager : MonoBehaviour
 		if(alreadyfull)
 		{
 			justDropped = true;
+			StartCoroutine("MorphDirtPile");
 		}
 		else
 		{
@@ -137,13 +138,11 @@ public class TruckDirtPileManager : MonoBehaviour
 			}			
 			
 			index++;
-			// Reaching the last pile marks the truck full; from then on MorphDirtPile takes the
+			// Reaching the last pile still shows it and marks the truck full; later drops take the
 			// full branch.
 			if (index >= DirtPiles.Length)
 			{
 				alreadyfull = true;
-				doScale = false;
-				doMorph = false;
 				if (truckFullMessage != null)
 				{					
 					truckFullMessage.gameObject.SetActive(true);
@@ -158,7 +157,7 @@ public class TruckDirtPileManager : MonoBehaviour
 	
 	IEnumerator MorphDirtPile()
 	{
-		if (alreadyfull)
+		if (alreadyfull && !show)
 		{
 			float step = 1.5f;
 			while (step > 0)
@@ -166,7 +165,8 @@ public class TruckDirtPileManager : MonoBehaviour
 				step -= Time.deltaTime;
 				yield return new WaitForEndOfFrame();
 			}
-			justDropped = false;			
+			justDropped = false;
+			droppingManager.StopDropping();
 		}
 		else if (show)
 		{
@@ -226,7 +226,7 @@ public class TruckDirtPileManager : MonoBehaviour
 			// can overlap.
 			StartCoroutine("MorphDirtPile");
 		}		
-		if (droppingManager.dropping && !show)
+		if (droppingManager.dropping && !show && !justDropped)
 		{
 			Ray ray = new Ray(bucketDropPosition.position, Vector3.down);
 			if (collider.Raycast(ray, out RaycastHit hit, Mathf.Infinity))
@@ -235,7 +235,8 @@ public class TruckDirtPileManager : MonoBehaviour
 				// not-enough message shows.
 				if (droppingManager.amountOfDirt > 2 )
 				{					
-					StartCoroutine("ShowNextDirtPile");	
+					StartCoroutine("ShowNextDirtPile");
+					justDropped = true;
 				}
 				else
 				{
