@@ -43,6 +43,24 @@ public static partial class Scenes
 		AssignTerrainParentToGameStatemManager assign = Add<AssignTerrainParentToGameStatemManager>("TerrainAssigner");
 		assign.TerrainParent = new GameObject("Terrain");
 		assign.nextLevel = Menu;
+		GameObject ground = new GameObject("DiggableGround", typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
+		ground.transform.parent = assign.TerrainParent.transform;
+		ground.GetComponent<MeshFilter>().sharedMesh = Grid(21, 1f, 0);
+		assign.DiggableMeshes = new[] { ground.AddComponent<DeformableMesh>() };
+	}
+
+	/// <summary>n x n points, step apart, centred on the origin at height y, faces up.</summary>
+	public static Mesh Grid(int n, float step, float y)
+	{
+		Vector3[] v = new Vector3[n * n];
+		int[] t = new int[(n - 1) * (n - 1) * 6];
+		for (int i = 0; i < v.Length; i++)
+			v[i] = new Vector3((i % n - (n - 1) / 2f) * step, y, (i / n - (n - 1) / 2f) * step);
+		for (int q = 0, k = 0; q < v.Length; q++)
+			if (q % n < n - 1 && q / n < n - 1)
+				foreach (int c in new[] { q, q + n, q + 1, q + 1, q + n, q + n + 1 })
+					t[k++] = c;
+		return new Mesh { vertices = v, triangles = t };
 	}
 
 	static void BuildMenu()

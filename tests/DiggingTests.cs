@@ -63,7 +63,7 @@ public class DiggingTests : GameTest
 		piles.droppingManager = dropping;
 		piles.bucketDropPosition = bucket;
 		piles.AllDropableColliders = new Collider[] { truck.collider };
-		GameObject grid = Shape("Grid", Grid(13, 0.5f, 0), Vector3.zero);
+		GameObject grid = Shape("Grid", Scenes.Grid(13, 0.5f, 0), Vector3.zero);
 		grid.transform.parent = piles.transform;
 		grid.AddComponent<MeshCollider>();
 		DeformableMesh diggable = grid.AddComponent<DeformableMesh>();
@@ -205,24 +205,10 @@ public class DiggingTests : GameTest
 	// A pile shape: a 2x2 grid at that height with a box that catches later drops.
 	static Transform Pile(Transform parent, float height)
 	{
-		GameObject g = Shape("Pile", Grid(2, 1, height), new Vector3(0, -50, 0));
+		GameObject g = Shape("Pile", Scenes.Grid(2, 1, height), new Vector3(0, -50, 0));
 		g.AddComponent<BoxCollider>().size = Vector3.one * 2;
 		if (parent != null) g.transform.parent = parent;
 		return g.transform;
-	}
-
-	// n x n points, step apart, centred on the origin at height y, faces up.
-	static Mesh Grid(int n, float step, float y)
-	{
-		Vector3[] v = new Vector3[n * n];
-		int[] t = new int[(n - 1) * (n - 1) * 6];
-		for (int i = 0; i < v.Length; i++)
-			v[i] = new Vector3((i % n - (n - 1) / 2f) * step, y, (i / n - (n - 1) / 2f) * step);
-		for (int q = 0, k = 0; q < v.Length; q++)
-			if (q % n < n - 1 && q / n < n - 1)
-				foreach (int c in new[] { q, q + n, q + 1, q + 1, q + n, q + n + 1 })
-					t[k++] = c;
-		return new Mesh { vertices = v, triangles = t };
 	}
 
 	// A closed cube of that size around the origin, faces out.
