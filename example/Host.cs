@@ -69,7 +69,7 @@ public class Host
 	public void Run(float seconds)
 	{
 		float end = Time.time + seconds;
-		for (int i = 0; i < 100000 && (Time.time < end || Time.timeScale == 0 && i < seconds / Player.FrameStep); i++) Frame();
+		for (int i = 0; i < 100000 && (Time.timeScale > 0 ? Time.time < end : i < seconds / Player.FrameStep); i++) Frame();
 	}
 
 	public List<string> Execute(string command)
@@ -107,6 +107,10 @@ public class Host
 				break;
 			case "wait":
 				Run(Numbers(rest)[0]);
+				break;
+			case "platform":
+				Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), rest);
+				Run(0.1f);
 				break;
 			default:
 				output.Add("unknown command: " + command);

@@ -17,6 +17,7 @@ public static partial class Scenes
 		Player.Scenes[Splash] = BuildSplash;
 		Player.Scenes[Terrain] = BuildTerrain;
 		Player.Scenes[Menu] = BuildMenu;
+		for (int level = FirstJob; level <= Sandbox; level++) Player.Scenes[level] = BuildJobLevel;
 	}
 
 	static void BuildSplash()
@@ -65,7 +66,7 @@ public static partial class Scenes
 
 	static void BuildMenu()
 	{
-		MainWindow main = Add<MainWindow>("MainWindow");
+		MainWindow main = Add<MainWindow>("MainWindow", false);
 		main.achievementsWindow = Add<AchievementsWindow>("AchievementsWindow", false);
 		main.levelSelectorWindow = Add<LevelSelectWindow>("LevelSelectWindow", false);
 		main.optionsWindow = Add<OptionsWindow>("OptionsWindow", false);
@@ -107,9 +108,42 @@ public static partial class Scenes
 		options.rcSoundFXSlider = new Rect(300, 300, 400, 30);
 		options.rcMusicFXSlider = new Rect(300, 350, 400, 30);
 		options.rcEngineFXSlider = new Rect(300, 400, 400, 30);
+		options.HelpImageBackButon.type = options.HelpImageNextButon.type = options.HelpImageISOBackButon.type = options.CreditImageBackButon.type = GUIItemData.Type.Button;
 		CalibrationWindow calibration = Add<CalibrationWindow>("CalibrationWindow", false);
 		calibration.OptionsWindow = options.gameObject;
 		options.CalliberationWindow = calibration.gameObject;
+		// The hold-still screen: its camera, and the indicator whose light turns green while the tilt holds still.
+		Callibrate hold = Add<Callibrate>("Callibrate", false);
+		new GameObject("CalibrationCamera", typeof(Camera)).transform.parent = hold.transform;
+		hold.obj = new GameObject("Indicator", typeof(Light)).transform;
+		hold.obj.parent = hold.transform;
+		hold.CalibrationBackgroundData.Image = new Texture2D { name = "HoldStill" };
+		calibration.CalliberateObject = hold.gameObject;
+		calibration.EnableOnExit = new[] { main.gameObject };
+		hold.enableOnExit = new[] { main.gameObject };
+		// As at a job's start: on a phone or tablet with no tilt calibration yet, the calibration window comes first.
+		CheckCalibration check = Add<CheckCalibration>("CheckCalibration");
+		check.EnableOnCalibrationLost = new[] { calibration.gameObject };
+		check.EnableOnCalibrationAlreadySet = new[] { main.gameObject };
+
+		// What is heard, and the indicator's light, are not drawn, so the host says them when they change.
+		GameStateManager game = GameStateManager.Instance;
+		Say(main.gameObject, () => string.Format("Music volume {0:F1}, sounds {1:F1}", main.backgroundAudioSource.volume, game.audio.volume));
+		Say(hold.gameObject, () => "Light " + (hold.obj.light.color == Color.green ? "green" : "white"));
+		Say(calibration.gameObject, () => "Tilt reference " + game.Acceleration + ", taken to " + game.calibrationMatrix.MultiplyVector(game.Acceleration.normalized));
+	}
+
+	/// <summary>Prints the state each time it changes after a frame, for as long as the owner lasts.</summary>
+	static void Say(GameObject owner, Func<string> state)
+	{
+		string was = state();
+		Action say = null;
+		say = () =>
+		{
+			if (owner == null) Player.AfterFrame -= say;
+			else if (state() != was) Console.WriteLine(was = state());
+		};
+		Player.AfterFrame += say;
 	}
 
 	/// <summary>A root object with the component, its serialized data given plainly (see Fill).</summary>

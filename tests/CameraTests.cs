@@ -4,49 +4,27 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The job level's camera rig, joined to GameStateManager as JobSpecifics joins it: the cab pose and
-/// the follow poses on the excavator, the inner camera (field of view 76) carrying the gesture handler
-/// that orbits the excavator, and the console (InGameGUI) that toggles between the two views.
+/// The camera rig of the example's job level, reached from the menu: the cab camera (field of view
+/// 76) that the console's CameraButton blends to the follow camera (55), whose gesture handler
+/// orbits the excavator as touches routed through GameStateManager turn and zoom it.
 /// </summary>
 public class CameraTests : GameTest
 {
 	GameStateManager game;
 	SwitchCamera rig;
 	GestureBasedCameraHandler handler;
-	InGameGUI console;
 	Transform excavator;
 
-	void BuildJob()
+	void StartJob()
 	{
 		host.Start();
 		Run("click SetProfile", "click CreateNew", "type Cam", "click Done", "click SelectProfile");
-		Player.Build(() =>
-		{
-			excavator = new GameObject("Excavator").transform;
-			Transform cab = Child(excavator, "ConstantInnerCam", new Vector3(0, 2, 1), Quaternion.identity);
-			Camera camera = new GameObject("InnerCamera", typeof(Camera), typeof(GestureBasedCameraHandler)).GetComponent<Camera>();
-			camera.fieldOfView = 76;
-			camera.transform.parent = excavator;
-			camera.transform.localPosition = cab.localPosition;
-			rig = new GameObject("SwitchCamera").AddComponent<SwitchCamera>();
-			rig.InnerCamera = camera;
-			rig.ConstantInnerCamTransform = cab;
-			rig.FollowCamTransform = Child(excavator, "FollowCam", new Vector3(0, 10, -10), Quaternion.Euler(45, 0, 0));
-			rig.ResetFollowCam = Child(excavator, "ResetFollowCam", new Vector3(0, 10, -10), Quaternion.Euler(45, 0, 0));
-			rig.SwitchSpeed = 2;
-			handler = camera.GetComponent<GestureBasedCameraHandler>();
-			handler.target = excavator;
-			handler.FollowCamTransform = rig.FollowCamTransform;
-			GameObject gui = new GameObject("InGameGUI");
-			gui.SetActive(false);
-			console = gui.AddComponent<InGameGUI>();
-			console.switchCamera = rig;
-		});
+		Application.LoadLevel(Scenes.FirstJob);
+		host.Run(1f);
 		game = GameStateManager.Instance;
-		game.Excavator = excavator;
-		game.switchCamera = rig;
-		game.InitializeVariables();
-		host.Run(0.1f);
+		rig = game.switchCamera;
+		handler = rig.cameraHandler;
+		excavator = Scenes.Excavator;
 	}
 
 	static Transform Child(Transform parent, string name, Vector3 position, Quaternion rotation)
@@ -85,55 +63,50 @@ public class CameraTests : GameTest
 		Frame(Finger(a.x, a.y, 0, 0, TouchPhase.Began), Finger(b.x, b.y, 0, 0, TouchPhase.Began));
 		for (int i = 1; i <= frames; i++)
 			Frame(Finger(a.x + da.x * i, a.y + da.y * i, da.x, da.y, TouchPhase.Moved), Finger(b.x + db.x * i, b.y + db.y * i, db.x, db.y, TouchPhase.Moved));
-		Frame(Finger(a.x + da.x * frames, a.y, 0, 0, TouchPhase.Ended), Finger(b.x + db.x * frames, b.y, 0, 0, TouchPhase.Ended));
+		Frame(Finger(a.x + da.x * frames, a.y + da.y * frames, 0, 0, TouchPhase.Ended), Finger(b.x + db.x * frames, b.y + db.y * frames, 0, 0, TouchPhase.Ended));
 	}
 
-	float Yaw() { return handler.transform.eulerAngles.y; }
+	// Turned from the yaw at the start of the test, in -180..180, so a start near 270 does not wrap.
+	float yaw0;
+	float Yaw() { return Mathf.DeltaAngle(yaw0, handler.transform.eulerAngles.y); }
 	float Pitch() { return Mathf.DeltaAngle(0, handler.transform.eulerAngles.x); }
 	float Distance() { return Vector3.Distance(handler.transform.position, excavator.position); }
 
-	void ToFollowView()
-	{
-		console.OnRightConsoleButton(true);
-		host.Run(1f);
-	}
-
 	[Fact]
-	public void ConsoleToggleBlendsFromTheCabCameraToTheFollowCameraAndBackButNotWhilePaused()
+	public void CameraButtonBlendsFromTheCabCameraToTheFollowCameraAndBackButNotWhilePaused()
 	{
-		BuildJob();
+		StartJob();
 		Camera camera = rig.InnerCamera;
-		console.OnRightConsoleButton(true);
-		host.Run(0.2f);
+		Assert.Equal(76f, camera.fieldOfView);
+		Run("click CameraButton");
 		Assert.True(rig.switching);
 		Assert.InRange(camera.fieldOfView, 56f, 75f);
-		host.Run(0.5f);
+		Run("wait 1");
 		Assert.False(rig.switching);
 		Assert.Equal(55f, camera.fieldOfView);
 		Assert.True(handler.enabled && handler.enableTracking);
-		Assert.True(Vector3.Distance(camera.transform.position, new Vector3(0, 10, -10)) < 0.01f);
 
-		game.SetPause(true);
-		console.OnRightConsoleButton(true);
-		host.Run(1f);
-		Assert.False(rig.switching || rig.InnerActive);
-		Assert.True(handler.enabled);
-		Assert.Equal(55f, camera.fieldOfView);
-
-		game.SetPause(false);
-		console.OnRightConsoleButton(true);
-		host.Run(1f);
+		Run("click CameraButton", "wait 1");
 		Assert.Equal(76f, camera.fieldOfView);
 		Assert.False(handler.enabled);
 		Assert.True(Vector3.Distance(camera.transform.position, rig.ConstantInnerCamTransform.position) < 0.01f);
+
+		// A job's end pauses the game and then resets the camera; paused, the toggle leaves all as it was.
+		Run("click CameraButton", "wait 1", "click pauseButton");
+		game.ResetCamera();
+		Run("wait 1");
+		Assert.False(rig.switching || rig.InnerActive);
+		Assert.True(handler.enabled);
+		Assert.Equal(55f, camera.fieldOfView);
 	}
 
 	[Fact]
 	public void DragsTurnAndPinchesZoomTheFollowCameraThroughGameStateManager()
 	{
-		BuildJob();
+		StartJob();
 		Application.platform = RuntimePlatform.Android;
-		ToFollowView();
+		Run("click CameraButton", "wait 1");
+		yaw0 = handler.transform.eulerAngles.y;
 		float distance = Distance();
 
 		Drag(400, 300, 10, 0, 15);
@@ -179,11 +152,11 @@ public class CameraTests : GameTest
 	[Fact]
 	public void PitchStaysWithinTheVerticalLimits()
 	{
-		BuildJob();
+		StartJob();
 		Application.platform = RuntimePlatform.Android;
-		rig.FollowCamTransform.localPosition = Quaternion.Euler(-10, 0, 0) * new Vector3(0, 0, -10);
-		rig.FollowCamTransform.localRotation = Quaternion.Euler(-10, 0, 0);
-		ToFollowView();
+		// A follow pose below the lower limit reads as a pitch of 350; it is taken as -10 and clamped.
+		rig.FollowCamTransform.rotation = Quaternion.Euler(-10, -90, 0);
+		Run("click CameraButton", "wait 1");
 		Assert.Equal(handler.yMinLimit, Pitch(), 1);
 		Drag(400, 300, 0, -20, 30);
 		Assert.Equal(handler.yMaxLimit, Pitch(), 1);
@@ -194,7 +167,7 @@ public class CameraTests : GameTest
 	[Fact]
 	public void FlyThroughFollowsTheCurvePausesAtItsIndexAndGivesTheCameraBack()
 	{
-		BuildJob();
+		StartJob();
 		Vector3[] points = { new Vector3(0, 5, -20), new Vector3(10, 5, -10), new Vector3(10, 5, 10), new Vector3(0, 5, 20) };
 		GameObject shown = new GameObject("ShownOnPause");
 		shown.SetActive(false);

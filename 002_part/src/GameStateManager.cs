@@ -406,7 +406,7 @@ public class GameStateManager : MonoSingleton<GameStateManager>
 		switchCamera.enabled = true;
 		XP = 0;
 		SC = 0;
-		lastCheckPoint = 0;
+		lastCheckPoint = -1; // JobSpecifics then saves the start, which brings it to 0: no checkpoint reached yet
 		checkPointLoaded = true;
 		excavatorObjects.Clear();
 		glass.Clear();

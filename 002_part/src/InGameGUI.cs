@@ -203,7 +203,7 @@ public class InGameGUI : MonoBehaviour
         Start();
     }
 
-    void OnDisaable()
+    void OnDisable()
     {
         MonoSingleton<GameStateManager>.Instance.SetPause(true);
     }

@@ -374,7 +374,7 @@ public class OptionsWindow : MonoBehaviour
                 playing = false;
             }
             audio.volume = EngineFXVolume/1000;
-            playingAudioClip = MusicFX;
+            playingAudioClip = EngineFX;
             playing = true;
             t = 0f;
             // With excavator sources present their volume is updated live; with none, a preview

@@ -117,8 +117,8 @@ public class ProgressBar
 	/// <param name="Count">Change from the callee</param>
 	public void SetProgressBar ( int Count)
 	{
-		// SetProgressBar adds nCount steps on top of the current width, unlike SetIncrement, which
-		// sets an absolute width.
+		// SetProgressBar adds nCount steps on top of the last target width, unlike SetIncrement,
+		// which sets an absolute width.
 		nCount = Count;
 		// Check for valid number of increments
 		if(nCount > numberOfIncrements)
@@ -130,7 +130,7 @@ public class ProgressBar
 		animateUpdate=true; // Start aimation
 		t=0.0f;				// Init T to 0
 		// Compute new width according to incremental
-		newVal = bar.rect.width + incremental;
+		newVal = newVal + incremental;
 	}
 
 	/// <summary>
@@ -182,7 +182,7 @@ public class ProgressBar
 		t = 0.0f;				// Init T to 0
 
 		// Compute new width according to incremental
-		newVal = bar.rect.width + incremental;
+		newVal = newVal + incremental;
 	}
 
 	/// <summary>
@@ -192,8 +192,8 @@ public class ProgressBar
 	{
 		// Decrement count of Hits and check for valid increment
 		nCount--;
-		// Going below zero is not checked here, so newVal can go negative.
-		if (nCount > numberOfIncrements)
+		// Below zero the count still falls but the width stays put.
+		if (nCount < 0)
 			return;
 
 		// Reduce the incremental (how much to animate)
@@ -204,6 +204,6 @@ public class ProgressBar
 		t = 0.0f;				// Init T to 0
 
 		// Compute new width according to incremental
-		newVal = bar.rect.width - incremental;
+		newVal = newVal - incremental;
 	}
 }

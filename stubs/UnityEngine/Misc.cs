@@ -103,11 +103,13 @@ namespace UnityEngine
 	// A real HTTP GET (HttpClient honours http_proxy); file:// reads the file.
 	public class WWW
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<string> request;
 		public WWW(string url)
 		{
 			this.url = url;
+			// http_proxy is read for each request (HttpClient reads it once per process), so a run can move it.
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
+			HttpClient client = new HttpClient(new HttpClientHandler { Proxy = string.IsNullOrEmpty(proxy) ? null : new System.Net.WebProxy(proxy) }) { Timeout = TimeSpan.FromSeconds(10) };
 			request = url.StartsWith("file://") ? Task.Run(() => File.ReadAllText(new Uri(url).LocalPath)) : client.GetStringAsync(url);
 		}
 		public string url { get; private set; }

@@ -82,30 +82,32 @@ namespace UnityEngine
 		/// <summary>Called after each frame's OnGUI pass, so the host can read what was drawn.</summary>
 		public static event Action AfterFrame;
 
-		/// <summary>Drops everything and loads a scene, as a new start of the program does.</summary>
+		/// <summary>Drops everything (the last run's objects get no messages) and loads a scene, as a new start of the program does.</summary>
 		public static void Boot(int level)
 		{
-			foreach (GameObject g in allObjects.ToArray()) DestroyNow(g);
+			foreach (GameObject g in allObjects.ToArray()) Kill(g);
 			allObjects.Clear(); allComponents.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-			Time.time = 0; Time.frameCount = 0; Time.timeScale = 1f;
+			Time.time = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.captureFramerate = 0;
 			GUI.Reset();
 			pendingLevel = -1;
 			LoadScene(level);
 		}
 
-		/// <summary>Builds objects as a scene would: none wakes until the block ends.</summary>
+		/// <summary>Builds objects as a scene would: none wakes until the block ends, and each wakes once
+		/// (one that another's OnEnable switched on, or one kept from the last scene, is not woken again).</summary>
 		public static void Build(Action build)
 		{
 			bool was = building;
 			building = true;
 			try { build(); }
 			finally { building = was; }
-			if (!was) foreach (GameObject g in allObjects.ToArray()) if (!g.destroyed && g.transform.parent == null && g.activeInHierarchy) Activate(g);
+			if (!was) foreach (GameObject g in allObjects.ToArray()) if (!g.destroyed && g.transform.parent == null && g.activeInHierarchy)
+				foreach (Component c in g.GetComponentsInChildren<Component>()) if (!c.awoken) Activate(c);
 		}
 
 		public static void Step()
 		{
-			float dt = FrameStep * Time.timeScale;
+			float dt = (Time.captureFramerate > 0 ? 1f / Time.captureFramerate : FrameStep) * Time.timeScale;
 			Time.deltaTime = dt;
 			RunStarts();
 			if (Time.timeScale > 0)
