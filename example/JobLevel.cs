@@ -21,6 +21,8 @@ public static partial class Scenes
 		Job.numberOfIncrements = 2;
 		Job.maxJobTimeInMinutes = 10;
 		Job.backgroundMusic = new GameObject("Music", typeof(AudioSource));
+		// Where job 2 (the third job) keeps its checkpoints.
+		Job.AlternativeObjectTransform = new GameObject("AlternativeObject").transform;
 		Job.skins = new GameStateManager.SkinInfo[2];
 		foreach (ObjectSkinType skin in Enum.GetValues(typeof(ObjectSkinType)))
 			Job.skins[(int)skin] = new GameStateManager.SkinInfo { mainSkin = new Material { name = skin + "Body" }, glass = new Material { name = skin + "Glass" }, wheels = new Material { name = skin + "Wheels" }, tracks = new Material { name = skin + "Tracks" } };
@@ -162,7 +164,11 @@ public static partial class Scenes
 		Job.ResetExcavatorRotation = Excavator.rotation;
 		Job.startState = State("StartState", message);
 		Job.restartState = State("RestartState", flag1);
+		if (Job.jobId == 13) BuildSandbox();
+		if (Job.jobId <= 8) BuildJobEnd();
 		BuildControls();
+		BuildHazards();
+		if (Job.jobId == 12) BuildTutorial(); else BuildStages();
 	}
 
 	static Transform Part(Transform parent, string name, Vector3 at, params Type[] components)

@@ -18,8 +18,8 @@ public class ChucksWindow
     /// <summary>
     /// Message scripts refer to entries by position, so entries must not be inserted, removed or
     /// reordered without updating every chuksMessageIndex. Markup: '&lt;' is a typing pause, '{'
-    /// starts a fresh page, and '|' is a line break. The history view removes '&lt;' and turns '|'
-    /// into newlines, but leaves '{' in place. Some entries are near-duplicates with different
+    /// starts a fresh page, and '|' is a line break. The history view removes '&lt;' and '{' and turns
+    /// '|' into newlines. Some entries are near-duplicates with different
     /// indices, and both may be in use. Entries that begin with many "\n" push their text down the
     /// label.
     /// </summary>
@@ -252,8 +252,8 @@ public class ChucksWindow
     string FormatMessage(string str)
     {
         string message = str.Replace('|', '\n');
-        // Pause markers only matter while typing, so they are removed for the static history.
-        message = message.Replace("<", string.Empty);
+        // Pause and page markers only matter while typing, so they are removed for the static history.
+        message = message.Replace("<", string.Empty).Replace("{", string.Empty);
         return message;
     }
 
@@ -295,8 +295,8 @@ public class ChucksWindow
         previousMessages.Add(i);
         viewRect.width = 10;
         // Content height is never shorter than the view. For example, with a 40 px label, a 10 px
-        // margin and 5 entries: 4 × 50 + 10 = 210.
-        viewRect.height = Mathf.Max(rectScrollView.height,((previousMessages.Count-1) * (lableRect.height + yMargin)) + 10);
+        // margin and 5 entries: 4 × 50 + 40 + 10 = 250.
+        viewRect.height = Mathf.Max(rectScrollView.height,((previousMessages.Count-1) * (lableRect.height + yMargin)) + lableRect.height + 10);
         return ChucksWindow.messages[i];
     }
 }

@@ -124,10 +124,8 @@ public class ExcavatorMovement : MonoBehaviour {
             Transform[] wheels = this.LeftWheels;
             for (int i = 0; i < wheels.Length; i++) {
                 Transform wheel = wheels[i];
-                // Quaternion components are passed in as Euler angles here, so only the y angle
-                // takes the computed value.
-                wheel.localRotation = Quaternion.Euler(wheel.localRotation.x, this.leftWheelAngle,
-                    wheel.localRotation.z);
+                wheel.localRotation = Quaternion.Euler(wheel.localRotation.eulerAngles.x, this.leftWheelAngle,
+                    wheel.localRotation.eulerAngles.z);
             }
         }
 
@@ -144,8 +142,8 @@ public class ExcavatorMovement : MonoBehaviour {
             Transform[] wheels = this.RightWheels;
             for (int i = 0; i < wheels.Length; i++) {
                 Transform wheel = wheels[i];
-                wheel.localRotation = Quaternion.Euler(wheel.localRotation.x, this.rightWheelAngle,
-                    wheel.localRotation.z);
+                wheel.localRotation = Quaternion.Euler(wheel.localRotation.eulerAngles.x, this.rightWheelAngle,
+                    wheel.localRotation.eulerAngles.z);
             }
         }
     }
@@ -192,10 +190,10 @@ public class ExcavatorMovement : MonoBehaviour {
     /// plus or minus MaxPedalAngle.
     /// </summary>
     private void UpdateLevers(float leftTrack, float rightTrack) {
-        this.LeftLever.localRotation = Quaternion.Euler(this.LeftLever.localRotation.x, -this.lastAngleL,
-            this.LeftLever.localRotation.z);
-        this.RightLever.localRotation = Quaternion.Euler(this.RightLever.localRotation.x, -this.lastAngleR,
-            this.RightLever.localRotation.z);
+        this.LeftLever.localRotation = Quaternion.Euler(this.LeftLever.localRotation.eulerAngles.x, -this.lastAngleL,
+            this.LeftLever.localRotation.eulerAngles.z);
+        this.RightLever.localRotation = Quaternion.Euler(this.RightLever.localRotation.eulerAngles.x, -this.lastAngleR,
+            this.RightLever.localRotation.eulerAngles.z);
         this.lastAngleL = (this.MaxPedalAngle * leftTrack);
         this.lastAngleR = (this.MaxPedalAngle * rightTrack);
         if (this.lastAngleL > this.MaxPedalAngle) {
@@ -210,10 +208,10 @@ public class ExcavatorMovement : MonoBehaviour {
             this.lastAngleR = -this.MaxPedalAngle;
         }
 
-        this.LeftLever.localRotation = Quaternion.Euler(this.LeftLever.localRotation.x, this.lastAngleL,
-            this.LeftLever.localRotation.z);
-        this.RightLever.localRotation = Quaternion.Euler(this.RightLever.localRotation.x, this.lastAngleR,
-            this.RightLever.localRotation.z);
+        this.LeftLever.localRotation = Quaternion.Euler(this.LeftLever.localRotation.eulerAngles.x, this.lastAngleL,
+            this.LeftLever.localRotation.eulerAngles.z);
+        this.RightLever.localRotation = Quaternion.Euler(this.RightLever.localRotation.eulerAngles.x, this.lastAngleR,
+            this.RightLever.localRotation.eulerAngles.z);
     }
 
     /// <summary>

@@ -86,7 +86,7 @@ public class FlashFlag : MonoBehaviour
 			{
 				scl = Mathf.Lerp( smallScale,1,t);
 				materials[k].color = Color.Lerp(FlashColor, currentColor[k], t);
-				objs[k].localScale = new Vector3(objs[j].localScale.x, scl, objs[k].localScale.z);
+				objs[k].localScale = new Vector3(objs[k].localScale.x, scl, objs[k].localScale.z);
 			}
 			
 			if(t>=1.0f)

@@ -147,13 +147,13 @@ public class JobCompletionWindow : MonoBehaviour {
 	
 	/// <summary>
 	/// In countdown mode the timer holds time left, so elapsed time is taken from
-	/// MaxJobTimeInMinutes. Example: 10 minutes max with the timer at 7:20 gives 3:40.
+	/// MaxJobTimeInMinutes. Example: 10 minutes max with the timer at 7:20 gives 2:40.
 	/// </summary>
 	void CalcTimeBonus(){
 		int min,sec;
 		if(GameStateManager.Instance.timer.countDown){
-			min = GameStateManager.Instance.MaxJobTimeInMinutes - GameStateManager.Instance.timer.min;
-			sec = 60 - GameStateManager.Instance.timer.sec;
+			min = GameStateManager.Instance.MaxJobTimeInMinutes - GameStateManager.Instance.timer.min - (GameStateManager.Instance.timer.sec > 0 ? 1 : 0);
+			sec = (60 - GameStateManager.Instance.timer.sec) % 60;
 		}else{
 			min = GameStateManager.Instance.timer.min;
 			sec = GameStateManager.Instance.timer.sec;

@@ -136,9 +136,8 @@ public class JoyPadHandler : MonoBehaviour
 
     private bool CalculateJoyStick(Vector2 pos, bool calculateNewPos)
     {
-        // A position whose x + y is not positive is treated as no touch, which also rejects the
-        // zero vector.
-        if ((pos.x + pos.y) > 0)
+        // A zero position is treated as no touch.
+        if (pos.magnitude > 0)
         {
             newPos = pos;
 

@@ -11,19 +11,11 @@ public class MedallionData : MonoBehaviour
 
     public int MedallionSC;
 
-    private string userName;
-
-    private void Start()
-    {
-        if (MonoSingleton<GameStateManager>.Instance.profileManager.GetCurrentProfile() != null)
-        {
-            userName = MonoSingleton<GameStateManager>.Instance.profileManager.GetCurrentProfile().userName;
-        }
-    }
+    // The owner is the ProfileData this medallion belongs to.
+    private string userName { get { return transform.parent.GetComponent<ProfileData>().userName; } }
 
     /// <summary>
-    /// userName is set in Start; before that it is null and the key has no player part. Missing
-    /// keys read as 0, meaning not completed.
+    /// Missing keys read as 0, meaning not completed.
     /// </summary>
     public void Load()
     {

@@ -72,8 +72,8 @@ public class MoveToExcavator : MonoBehaviour {
 
         // The camera rig is pointed at the copy's transforms for the duration of the animation.
         sourceFollowCamPosition.position = destFollowCamPosition.position;
-        sourceFollowCamPosition.position = destFollowCamPosition.position;
-        sourceConstFollowCamPosition.rotation = destConstFollowCamPosition.rotation;
+        sourceFollowCamPosition.rotation = destFollowCamPosition.rotation;
+        sourceConstFollowCamPosition.position = destConstFollowCamPosition.position;
         sourceConstFollowCamPosition.rotation = destConstFollowCamPosition.rotation;
 
         MonoSingleton<GameStateManager>.Instance.switchCamera.FollowCamTransform = sourceFollowCamPosition;

@@ -156,6 +156,7 @@ public class ProfileData : MonoBehaviour{
 	public void Start(){
 		jobData = this.GetComponentsInChildren<JobData>();
 		portalKey = new int[5];
+		LoadPortalKeys();
 		
 		this.skins = new bool[2];
 		skins[0] = true;

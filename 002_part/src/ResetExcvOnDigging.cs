@@ -69,8 +69,7 @@ public class ResetExcvOnDigging : MonoBehaviour
         Boom = GameStateManager.Instance.driver.Boom.rotateObjHost;
         Stick = GameStateManager.Instance.driver.Stick.rotateObjHost;
 
-        // This assignment is overwritten on the next line, so the limit ends up at 63.
-        Boom.maxLimit = -30f;
+        Boom.minLimit = -30f;
         Boom.maxLimit = 63f;
         Boom.Speed = 20f;
         Stick.Speed = 25f;

@@ -79,9 +79,13 @@ public class ResetTask : MonoBehaviour
 
     }
 
+    void OnDisable()
+    {
+        checking = false;
+    }
+
     /// <summary>
-    /// Restarts the cycle one frame after it finishes. Because checking is never cleared,
-    /// re-enabling the object does not start it again.
+    /// Restarts the cycle one frame after it finishes.
     /// </summary>
     void Update()
     {

@@ -163,14 +163,13 @@ public class RotateObjects : MonoBehaviour
             switch (AxisOfRotation)
             {
                 case Axis.X:
-                    // The other two arguments are quaternion components, not Euler angles.
-                    EulerRotation = Quaternion.Euler(curAngle, transform.localRotation.y, transform.localRotation.z);
+                    EulerRotation = Quaternion.Euler(curAngle, transform.localRotation.eulerAngles.y, transform.localRotation.eulerAngles.z);
                     break;
                 case Axis.Y:
-                    EulerRotation = Quaternion.Euler(transform.localRotation.x, curAngle, transform.localRotation.z);
+                    EulerRotation = Quaternion.Euler(transform.localRotation.eulerAngles.x, curAngle, transform.localRotation.eulerAngles.z);
                     break;
                 case Axis.Z:
-                    EulerRotation = Quaternion.Euler(transform.localRotation.x, transform.localRotation.y, curAngle);
+                    EulerRotation = Quaternion.Euler(transform.localRotation.eulerAngles.x, transform.localRotation.eulerAngles.y, curAngle);
                     break;
             }
             if (Cj == null)

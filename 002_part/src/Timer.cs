@@ -60,7 +60,7 @@ public class Timer : MonoBehaviour {
 	
 	/// <summary>
 	/// Zero or negative seconds are ignored. The regular tick stops while the penalty coroutine
-	/// runs, and the coroutine restarts it with no delay.
+	/// runs, and the coroutine restarts it with no delay unless the time ran out meanwhile.
 	/// </summary>
 	public void AddPanelty(int seconds){
 		if(countDown){
@@ -95,12 +95,6 @@ public class Timer : MonoBehaviour {
 				secStr = sec.ToString();
 			}
 			
-			if(min < 10){
-				minStr = "0"+ min.ToString();
-			} else {
-				minStr = min.ToString();
-			}
-			
 			if(sec == 60){
 				sec =0;secStr = "00";
 				min++;
@@ -108,11 +102,16 @@ public class Timer : MonoBehaviour {
 				if(min == GameStateManager.Instance.MaxJobTimeInMinutes){
 					CancelInvoke("TimerMethod");
 					chukTextOnTimerEnd.SetActive(true);
-					// Reaching the maximum job time ends the penalty loop early.
+					// Reaching the maximum job time ends the penalty loop early, leaving the clock stopped.
 					seconds = panelty;
 				} else if(min == GameStateManager.Instance.MaxJobTimeInMinutes-1){
 					lastmin =true;
 				}
+			}
+			if(min < 10){
+				minStr = "0"+ min.ToString();
+			} else {
+				minStr = min.ToString();
 			}
 			GameStateManager.Instance.gui.TimeLable.content.text = minStr + ":"+ secStr;
 			GameStateManager.Instance.gui.TimeLable.showRed =true;
@@ -123,7 +122,9 @@ public class Timer : MonoBehaviour {
 			seconds++;
 		}
 		GameStateManager.Instance.gui.TimeLable.showRed =false;
-		StartTimer(0.0f);
+		if(seconds == panelty){
+			StartTimer(0.0f);
+		}
 	}
 	
 	/// <summary>
@@ -187,12 +188,6 @@ public class Timer : MonoBehaviour {
 				secStr = sec.ToString();
 			}
 			
-			if(min < 10){
-				minStr = "0"+ min.ToString();
-			} else {
-				minStr = min.ToString();
-			}
-			
 			if(sec < 0){
 				sec =59;secStr = "59";
 				min--;
@@ -201,11 +196,16 @@ public class Timer : MonoBehaviour {
 					CancelInvoke("CountDownTimerMethod");
 					chukTextOnTimerEnd.SetActive(true);
 					min = 0;
-					sec = 0;
+					sec = 0;secStr = "00";
 					seconds = panelty;
 				} else if(min == 1){
 					lastmin =true;
 				}
+			}
+			if(min < 10){
+				minStr = "0"+ min.ToString();
+			} else {
+				minStr = min.ToString();
 			}
 			GameStateManager.Instance.gui.TimeLable.content.text = minStr + ":"+ secStr;
 			GameStateManager.Instance.gui.TimeLable.showRed =true;
@@ -216,7 +216,9 @@ public class Timer : MonoBehaviour {
 			seconds++;
 		}
 		GameStateManager.Instance.gui.TimeLable.showRed =false;
-		StartTimer(0.0f);
+		if(seconds == panelty){
+			StartTimer(0.0f);
+		}
 	}
 	
 	/// <summary>
@@ -243,7 +245,7 @@ public class Timer : MonoBehaviour {
 					CancelInvoke("CountDownTimerMethod");
 					chukTextOnTimerEnd.SetActive(true);
 					min = 0;
-					sec = 0;
+					sec = 0;secStr = "00";
 				} else if(min == 0 && sec == 59){
 					foreach(GameObject obj in EnableOnLastMin){
 						obj.SetActive(true);

@@ -306,7 +306,6 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public Texture image;
-		public string tooltip = "";
 	}
 
 	// In Unity a GUISkin is an asset; here a plain class holding the styles the game reads.
@@ -317,7 +316,6 @@ namespace UnityEngine
 		public GUIStyle button = new GUIStyle { name = "button" };
 		public GUIStyle label = new GUIStyle { name = "label" };
 		public GUIStyle toggle = new GUIStyle { name = "toggle" };
-		public GUIStyle textField = new GUIStyle { name = "textfield" };
 	}
 
 	public enum TouchScreenKeyboardType { Default }

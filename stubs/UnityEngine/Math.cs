@@ -199,12 +199,6 @@ namespace UnityEngine
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = System.Math.Abs(Dot(a, b));
-            return d > 0.999999f ? 0f : (float)System.Math.Acos(System.Math.Min(d, 1f)) * 2f * Mathf.Rad2Deg;
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -336,7 +330,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
         public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         public static Color Lerp(Color x, Color y, float t)
@@ -405,11 +398,7 @@ namespace UnityEngine
         public static float Sin(float f) { return (float)System.Math.Sin(f); }
         public static float Tan(float f) { return (float)System.Math.Tan(f); }
         public static float Floor(float f) { return (float)System.Math.Floor(f); }
-        public static float Ceil(float f) { return (float)System.Math.Ceiling(f); }
         public static float Round(float f) { return (float)System.Math.Round(f); }
-        public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
-        public static int CeilToInt(float f) { return (int)System.Math.Ceiling(f); }
-        public static int RoundToInt(float f) { return (int)System.Math.Round(f); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
         public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
         public static float Clamp01(float v) { return v < 0f ? 0f : (v > 1f ? 1f : v); }

@@ -161,7 +161,6 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public bool isKinematic { get; set; }
 		public bool freezeRotation { get; set; }
-		public bool useGravity { get; set; } = true;
 		public Vector3 centerOfMass { get; set; }
 
 		// Mass 1: a force changes the velocity by itself.
