@@ -114,10 +114,9 @@ public static partial class Scenes
 		if (Job.jobId != 13) Gui.SandboxChecklistButton.rect = new Rect(0, 0, 0, 0);
 		Gui.switchCamera = cameras;
 		Gui.optionWindow = Add<OptionsWindow>("OptionsWindow", false);
-		Gui.optionWindow.SAE.type = Gui.optionWindow.ISO.type = Gui.optionWindow.CheckBoxAdvanceControls.type = GUIItemData.Type.Toggle;
-		Gui.optionWindow.rcSoundFXSlider = new Rect(300, 300, 400, 30);
-		Gui.optionWindow.rcMusicFXSlider = new Rect(300, 350, 400, 30);
-		Gui.optionWindow.rcEngineFXSlider = new Rect(300, 400, 400, 30);
+		// At the job's start, on a phone or tablet with no tilt calibration yet, the calibration window comes first.
+		CheckCalibration check = Add<CheckCalibration>("CheckCalibration");
+		check.EnableOnCalibrationLost = new[] { Calibration(Gui.optionWindow, new GameObject("Calibrated")).gameObject };
 
 		Timer timer = Add<Timer>("Timer");
 		timer.chukTextOnTimerEnd = new GameObject("TimeUp");

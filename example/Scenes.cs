@@ -66,7 +66,7 @@ public static partial class Scenes
 
 	static void BuildMenu()
 	{
-		MainWindow main = Add<MainWindow>("MainWindow", false);
+		MainWindow main = Add<MainWindow>("MainWindow");
 		main.achievementsWindow = Add<AchievementsWindow>("AchievementsWindow", false);
 		main.levelSelectorWindow = Add<LevelSelectWindow>("LevelSelectWindow", false);
 		main.optionsWindow = Add<OptionsWindow>("OptionsWindow", false);
@@ -104,6 +104,22 @@ public static partial class Scenes
 		OptionsWindow options = main.optionsWindow;
 		options.MainMenuObject = main.gameObject;
 		options.backGroundAudioSource = main.backgroundAudioSource;
+		CalibrationWindow calibration = Calibration(options, main.gameObject);
+		Callibrate hold = calibration.CalliberateObject.GetComponent<Callibrate>();
+
+		// What is heard, and the indicator's light, are not drawn, so the host says them when they change.
+		GameStateManager game = GameStateManager.Instance;
+		Say(main.gameObject, () => string.Format("Music volume {0:F1}, sounds {1:F1}", main.backgroundAudioSource.volume, game.audio.volume));
+		Say(hold.gameObject, () => "Light " + (hold.obj.light.color == Color.green ? "green" : "white"));
+		Say(calibration.gameObject, () => "Tilt reference " + game.Acceleration + ", taken to " + game.calibrationMatrix.MultiplyVector(game.Acceleration.normalized));
+	}
+
+	/// <summary>
+	/// The options' toggles, sliders and page buttons, and its calibration window with its hold-still screen (its camera, and the indicator whose
+	/// light turns green while the tilt holds still); leaving either enables `exit`.
+	/// </summary>
+	public static CalibrationWindow Calibration(OptionsWindow options, GameObject exit)
+	{
 		options.SAE.type = options.ISO.type = options.CheckBoxAdvanceControls.type = GUIItemData.Type.Toggle;
 		options.rcSoundFXSlider = new Rect(300, 300, 400, 30);
 		options.rcMusicFXSlider = new Rect(300, 350, 400, 30);
@@ -112,25 +128,15 @@ public static partial class Scenes
 		CalibrationWindow calibration = Add<CalibrationWindow>("CalibrationWindow", false);
 		calibration.OptionsWindow = options.gameObject;
 		options.CalliberationWindow = calibration.gameObject;
-		// The hold-still screen: its camera, and the indicator whose light turns green while the tilt holds still.
 		Callibrate hold = Add<Callibrate>("Callibrate", false);
 		new GameObject("CalibrationCamera", typeof(Camera)).transform.parent = hold.transform;
 		hold.obj = new GameObject("Indicator", typeof(Light)).transform;
 		hold.obj.parent = hold.transform;
 		hold.CalibrationBackgroundData.Image = new Texture2D { name = "HoldStill" };
 		calibration.CalliberateObject = hold.gameObject;
-		calibration.EnableOnExit = new[] { main.gameObject };
-		hold.enableOnExit = new[] { main.gameObject };
-		// As at a job's start: on a phone or tablet with no tilt calibration yet, the calibration window comes first.
-		CheckCalibration check = Add<CheckCalibration>("CheckCalibration");
-		check.EnableOnCalibrationLost = new[] { calibration.gameObject };
-		check.EnableOnCalibrationAlreadySet = new[] { main.gameObject };
-
-		// What is heard, and the indicator's light, are not drawn, so the host says them when they change.
-		GameStateManager game = GameStateManager.Instance;
-		Say(main.gameObject, () => string.Format("Music volume {0:F1}, sounds {1:F1}", main.backgroundAudioSource.volume, game.audio.volume));
-		Say(hold.gameObject, () => "Light " + (hold.obj.light.color == Color.green ? "green" : "white"));
-		Say(calibration.gameObject, () => "Tilt reference " + game.Acceleration + ", taken to " + game.calibrationMatrix.MultiplyVector(game.Acceleration.normalized));
+		calibration.EnableOnExit = new[] { exit };
+		hold.enableOnExit = new[] { exit };
+		return calibration;
 	}
 
 	/// <summary>Prints the state each time it changes after a frame, for as long as the owner lasts.</summary>

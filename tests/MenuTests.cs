@@ -215,15 +215,15 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void OnAPhoneWithNoTiltCalibrationTheMenuOpensOnTheCalibrationWindow()
+	public void OnAPhoneWithNoTiltCalibrationAJobStartsOnTheCalibrationWindow()
 	{
-		Application.platform = RuntimePlatform.Android;
 		host.Start();
-		Assert.Contains("Button: CalibrationNormalButton", string.Join("\n", Host.Drawn()));
-		Assert.DoesNotContain("SetProfile", string.Join("\n", Host.Drawn()));
-		Assert.Contains("Welcome To Scoop", Run("click CalibrationNormalButton"));
+		Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
+		Application.platform = RuntimePlatform.Android;
+		Assert.Contains("Button: CalibrationNormalButton", Run("click Play", "click Level1", "click  Job 1", "wait 3"));
+		Assert.DoesNotContain("CalibrationNormalButton", Run("click CalibrationNormalButton"));
 		Assert.Equal(new Vector3(0, -0.9f, -0.5f), Game.Acceleration);
-		Application.LoadLevel(Scenes.Menu);
-		Assert.Contains("Welcome To Scoop", Run("wait 0.1"));
+		Application.LoadLevel(Scenes.FirstJob);
+		Assert.DoesNotContain("CalibrationNormalButton", Run("wait 3"));
 	}
 }
