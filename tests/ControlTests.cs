@@ -160,6 +160,8 @@ public class ControlTests : GameTest
 		options.advancedControls = true;
 		Assert.Equal("Boom,Bucket", Turned(Right, 0.5f, 0.5f));
 		Assert.False(Scenes.Job.inputHandler.right.showRed);
+		// A centred axis gives direction 0 (Utils.Sign), so its joint stays still.
+		Assert.Equal("Bucket", Turned(Right, 0.5f, 0));
 	}
 
 	[Fact]

@@ -220,3 +220,25 @@ public class DiggingTests : GameTest
 		return new Mesh { vertices = v, triangles = new[] { 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5, 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6 } };
 	}
 }
+
+public class DeformableMeshNormalsTests : GameTest
+{
+	[Fact]
+	public void ManualNormalsAverageTheFacesThatEachVertexOfATwoTriangleMeshBelongsTo()
+	{
+		Mesh mesh = new Mesh { vertices = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 0, 1), new Vector3(1, 1, 1) }, triangles = new[] { 0, 2, 1, 1, 2, 3 } };
+		GameObject ground = null;
+		Player.Scenes[91] = () =>
+		{
+			ground = new GameObject("Ground", typeof(MeshFilter), typeof(MeshCollider));
+			ground.GetComponent<MeshFilter>().sharedMesh = mesh;
+			ground.AddComponent<DeformableMesh>();
+		};
+		host.Boot(91, 91);
+		Assert.True(ground.GetComponent<DeformableMesh>().created);
+		Vector3[] normals = ground.GetComponent<MeshFilter>().sharedMesh.normals;
+		Vector3 flat = Vector3.up, slope = new Vector3(-1, 1, -1).normalized;
+		Assert.True(normals[0] == flat && normals[3] == slope);
+		Assert.True(normals[1] == (flat + slope).normalized && normals[2] == (flat + slope).normalized);
+	}
+}

@@ -215,6 +215,20 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void TheControlTypeSetInTheOptionsPicksTheLoadingImageOfTheWindowsAndTheJob()
+	{
+		host.Start();
+		Profile("Ann");
+		Run("click Options", "click SAE", "click BackButton", "click Play");
+		Assert.Contains("Texture: LoadingImageSAE", Run("click Sandbox"));
+		Application.LoadLevel(Scenes.Menu);
+		Run("wait 0.1", "click Play", "click Level1");
+		Assert.Contains("Texture: LoadingImageSAE", Run("click  Job 1"));
+		Assert.Contains("Texture: LoadingImageSAE", Run("wait 3"));
+		Assert.Equal(Scenes.FirstJob, Application.loadedLevel);
+	}
+
+	[Fact]
 	public void OnAPhoneWithNoTiltCalibrationAJobStartsOnTheCalibrationWindow()
 	{
 		host.Start();
