@@ -56,7 +56,7 @@ public class Host
 
 	public void Frame()
 	{
-		if (releasing) Input.touches = new[] { new Touch { position = touchAt, phase = TouchPhase.Ended, deltaTime = Time.deltaTime } };
+		if (releasing) Input.touches = new[] { new Touch { position = touchAt, deltaPosition = touchDelta, phase = TouchPhase.Ended, deltaTime = Time.deltaTime } };
 		else if (began) Input.touches = new[] { new Touch { position = touchAt, phase = TouchPhase.Began } };
 		else if (touching) Input.touches = new[] { new Touch { position = touchAt, deltaPosition = touchDelta, deltaTime = Time.deltaTime, phase = touchDelta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved } };
 		else Input.touches = new Touch[0];
@@ -102,6 +102,9 @@ public class Host
 				Frame();
 				break;
 			case "release":
+				// Lifted where it was, or (release x y) moved there in the same frame, as a flick.
+				float[] last = Numbers(rest);
+				if (last.Length == 2) { touchDelta = new Vector2(last[0], last[1]) - touchAt; touchAt = new Vector2(last[0], last[1]); }
 				releasing = true;
 				Frame();
 				break;
