@@ -4,6 +4,8 @@
 // JobSpecifics whose start state shows a foreman message and then the first task: two flags to drive
 // into, each a checkpoint, and past the first a zone that costs health.
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
@@ -170,6 +172,24 @@ public static partial class Scenes
 		BuildControls();
 		BuildHazards();
 		if (Job.jobId == 12) BuildTutorial(); else BuildStages();
+		if (Job.jobId == 3) BuildFlyThrough(cameras.InnerCamera.transform);
+	}
+
+	/// <summary>Job 3 opens with a fly-through on a four-point curve that stops at the second point to show the site's sign.</summary>
+	static void BuildFlyThrough(Transform camera)
+	{
+		CameraAnimation fly = new GameObject("FlyThrough", typeof(BezierCurve), typeof(CameraAnimation)).GetComponent<CameraAnimation>();
+		Vector3[] points = { new Vector3(0, 5, -20), new Vector3(10, 5, -10), new Vector3(10, 5, 10), new Vector3(0, 5, 20) };
+		for (int i = 0; i < points.Length; i++) Part(fly.transform, "Point" + i, points[i]);
+		fly.InitAnimationPosition = Part(null, "FlyFrom", points[0]).gameObject;
+		fly.ExitAnimationPosition = Part(null, "FlyTo", new Vector3(0, 3, -8)).gameObject;
+		fly.max_traversal = 1;
+		fly.Speed = 3;
+		GameObject sign = new GameObject("SiteSign");
+		sign.SetActive(false);
+		CameraAnimation.PauseInAnimation pause = new CameraAnimation.PauseInAnimation { index = 1, pauseTime = 0.5f, speedForNextPosition = 5, EnableOnPause = new[] { sign }, DisableOnPause = new GameObject[0] };
+		typeof(CameraAnimation).GetField("pauseInAnimation", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fly, new List<CameraAnimation.PauseInAnimation> { pause });
+		Say(fly.gameObject, () => string.Format("Fly-through {0}: camera under {1} at {2}, sign {3}", fly.gameObject.activeSelf ? "on" : "off", camera.parent.name, camera.position, sign.activeSelf ? "shown" : "hidden"));
 	}
 
 	static Transform Part(Transform parent, string name, Vector3 at, params Type[] components)
