@@ -168,6 +168,7 @@ public static partial class Scenes
 		Job.startState = State("StartState", message);
 		Job.restartState = State("RestartState", flag1);
 		if (Job.jobId == 13) BuildSandbox();
+		if (Job.jobId == 13) BuildDigging();
 		if (Job.jobId <= 8) BuildJobEnd();
 		BuildControls();
 		BuildHazards();

@@ -28,7 +28,7 @@ public class DiggingTests : GameTest
 	void BuildLevel()
 	{
 		GameStateManager manager = new GameObject("GameStateManager").AddComponent<GameStateManager>();
-		bucket = Shape("Bucket", Box(1.2f), new Vector3(0, 3, 0)).transform;
+		bucket = Shape("Bucket", Scenes.Cube(1.2f), new Vector3(0, 3, 0)).transform;
 		MeshCollider bucketCollider = bucket.gameObject.AddComponent<MeshCollider>();
 		driver = new GameObject("Excavator").AddComponent<ExcavatorDriver>();
 		driver.enabled = false; // the test moves the bucket itself
@@ -209,15 +209,6 @@ public class DiggingTests : GameTest
 		g.AddComponent<BoxCollider>().size = Vector3.one * 2;
 		if (parent != null) g.transform.parent = parent;
 		return g.transform;
-	}
-
-	// A closed cube of that size around the origin, faces out.
-	static Mesh Box(float size)
-	{
-		Vector3[] v = new Vector3[8];
-		for (int i = 0; i < 8; i++)
-			v[i] = new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f) * size;
-		return new Mesh { vertices = v, triangles = new[] { 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5, 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6 } };
 	}
 }
 
