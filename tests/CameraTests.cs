@@ -18,7 +18,7 @@ public class CameraTests : GameTest
 	void StartJob()
 	{
 		host.Start();
-		Run("click SetProfile", "click CreateNew", "type Cam", "click Done", "click SelectProfile");
+		Profile("Cam");
 		Application.LoadLevel(Scenes.FirstJob);
 		host.Run(1f);
 		game = GameStateManager.Instance;

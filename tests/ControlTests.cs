@@ -18,7 +18,7 @@ public class ControlTests : GameTest
 	OptionsData StartJob(OptionsData.ControlType type = OptionsData.ControlType.ISO, bool advanced = false)
 	{
 		host.Start();
-		Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
+		Profile();
 		Input.acceleration = new Vector3(0, 0, -1);
 		Application.LoadLevel(Scenes.FirstJob);
 		host.Run(2f);

@@ -13,7 +13,7 @@ public class FinishTests : GameTest
 	void Profile()
 	{
 		host.Start();
-		Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
+		base.Profile();
 	}
 
 	/// <summary>Loads a job level as the menu does and runs past its start.</summary>

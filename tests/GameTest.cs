@@ -30,6 +30,18 @@ public abstract class GameTest : IDisposable
 		return last;
 	}
 
+	/// <summary>Makes a profile in the menu's profile panel and selects it.</summary>
+	protected ProfileData Profile(string name = "Ann")
+	{
+		Run("click SetProfile", "click CreateNew", "type " + name, "click Done", "click SelectProfile");
+		return GameStateManager.Instance.profileManager.GetCurrentProfile();
+	}
+
+	protected static int Count(string text, string part)
+	{
+		return text.Split(new[] { part }, StringSplitOptions.None).Length - 1;
+	}
+
 	public void Dispose()
 	{
 		Directory.Delete(folder, true);

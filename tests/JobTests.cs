@@ -12,8 +12,7 @@ public class JobTests : GameTest
 	ProfileData Profile()
 	{
 		host.Start();
-		Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
-		return Game.profileManager.GetCurrentProfile();
+		return base.Profile();
 	}
 
 	/// <summary>Loads a level as the menu does.</summary>

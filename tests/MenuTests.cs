@@ -11,21 +11,12 @@ public class MenuTests : GameTest
 {
 	static GameStateManager Game { get { return GameStateManager.Instance; } }
 
-	ProfileData Profile(string name)
-	{
-		Run("click SetProfile", "click CreateNew", "type " + name, "click Done", "click SelectProfile");
-		return Game.profileManager.GetCurrentProfile();
-	}
 
 	static T Find<T>() where T : UnityEngine.Object
 	{
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
-	static int Count(string text, string part)
-	{
-		return text.Split(new[] { part }, StringSplitOptions.None).Length - 1;
-	}
 
 	[Fact]
 	public void MenusLeadFromPlayToAJobWhoseSceneLoadsAfterTheMusicFades()
@@ -232,7 +223,7 @@ public class MenuTests : GameTest
 	public void OnAPhoneWithNoTiltCalibrationAJobStartsOnTheCalibrationWindow()
 	{
 		host.Start();
-		Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
+		Profile();
 		Application.platform = RuntimePlatform.Android;
 		Assert.Contains("Button: CalibrationNormalButton", Run("click Play", "click Level1", "click  Job 1", "wait 3"));
 		Assert.DoesNotContain("CalibrationNormalButton", Run("click CalibrationNormalButton"));

@@ -8,10 +8,6 @@ public class ProfileTests : GameTest
 		return Run("click CreateNew", "type " + name, "click Done");
 	}
 
-	static int Count(string text, string part)
-	{
-		return text.Split(new[] { part }, System.StringSplitOptions.None).Length - 1;
-	}
 
 	[Fact]
 	public void ProfilePanelCreatesSelectsAndComesBackAfterARestart()

@@ -13,7 +13,7 @@ public class SafetyTests : GameTest
 	void Play(int level)
 	{
 		host.Start();
-		Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
+		Profile();
 		Application.LoadLevelAsync(level);
 		Run("wait 7");
 		Assert.Equal(level, Application.loadedLevel);

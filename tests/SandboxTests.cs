@@ -17,7 +17,7 @@ public class SandboxTests : GameTest
 		host.Start();
 		if (credits >= 0)
 		{
-			Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
+			Profile();
 			Current.totalScoopCredits = credits;
 			Current.SaveTotalSC();
 		}

@@ -20,7 +20,7 @@ public class SceneTests : GameTest
 	void Open(Action build)
 	{
 		host.Start();
-		Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
+		Profile();
 		Player.Scenes[Other] = build;
 		Application.LoadLevel(Other);
 		host.Run(0.3f);
@@ -231,7 +231,7 @@ public class SceneTests : GameTest
 		{
 			// The probe meets the closed port, so even with the listener up the job start sends nothing.
 			host.Start();
-			Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
+			Profile();
 			Environment.SetEnvironmentVariable("http_proxy", listener.Proxy);
 			StartJob();
 			Assert.Equal("", listener.Hits);

@@ -15,8 +15,7 @@ public class StageTests : GameTest
 	ProfileData Profile()
 	{
 		host.Start();
-		Run("click SetProfile", "click CreateNew", "type Ann", "click Done", "click SelectProfile");
-		return Game.profileManager.GetCurrentProfile();
+		return base.Profile();
 	}
 
 	/// <summary>Loads a level as the menu does and runs until it is in; what it drew then.</summary>
