@@ -33,10 +33,10 @@ namespace UnityEngine
 			foreach (Component c in Player.Live<Component>()) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public static Object Instantiate(Object original) { return Serializer.Clone(original, null); }
+		public static Object Instantiate(Object original) { return Serializer.Clone(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object copy = Serializer.Clone(original, null);
+			Object copy = Serializer.Clone(original);
 			Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
 			t.position = position;
 			t.rotation = rotation;
@@ -274,25 +274,28 @@ namespace UnityEngine
 				object current = f.GetValue(o);
 				if (current is Array && IsDataClass(f.FieldType.GetElementType()))
 					for (int i = 0; i < ((Array)current).Length; i++)
-						if (((Array)current).GetValue(i) == null) { object item = Activator.CreateInstance(f.FieldType.GetElementType(), true); FillDefaults(item, depth + 1); ((Array)current).SetValue(item, i); }
+						if (((Array)current).GetValue(i) == null) ((Array)current).SetValue(NewData(f.FieldType.GetElementType(), depth + 1), i);
 				if (current != null) { if (IsDataClass(f.FieldType)) FillDefaults(current, depth + 1); continue; }
 				Type t = f.FieldType;
 				if (t == typeof(string)) f.SetValue(o, "");
 				else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(t));
 				else if (IsDataClass(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-				{
-					object value = Activator.CreateInstance(t, true);
-					FillDefaults(value, depth + 1);
-					f.SetValue(o, value);
-				}
+					f.SetValue(o, NewData(t, depth + 1));
 			}
 		}
 
-		internal static Object Clone(Object original, Dictionary<Object, Object> map)
+		static object NewData(Type t, int depth)
+		{
+			object value = Activator.CreateInstance(t, true);
+			FillDefaults(value, depth);
+			return value;
+		}
+
+		internal static Object Clone(Object original)
 		{
 			GameObject go = original as GameObject ?? ((Component)original).gameObject;
-			map = new Dictionary<Object, Object>();
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			bool wasBuilding = Player.building;
 			Player.building = true;
 			GameObject copy = CopyHierarchy(go, null, map);

@@ -151,8 +151,6 @@ namespace UnityEngine
 		/// <summary>Sends OnApplicationQuit to every behaviour, as closing the program does.</summary>
 		public static void Quit() { foreach (Component c in allComponents.ToArray()) if (c is MonoBehaviour) SendTo(c, "OnApplicationQuit", null); }
 
-		public static void Run(float seconds) { float end = Time.time + seconds; int guard = 0; while (Time.time < end && guard++ < 100000) Step(); }
-
 		static void LoadScene(int level)
 		{
 			Action build;
@@ -200,7 +198,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Sends a message to every enabled behaviour on the object, as the engine does for physics events.</summary>
-		public static void SendMessage(GameObject g, string message, object arg)
+		internal static void SendMessage(GameObject g, string message, object arg)
 		{
 			foreach (Component c in g.components.ToArray())
 				if (c is MonoBehaviour && ((MonoBehaviour)c).enabled && !c.destroyed && g.activeInHierarchy) SendTo(c, message, arg);
