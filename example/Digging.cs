@@ -46,8 +46,8 @@ public static partial class Scenes
 		truck.MorphingSpeed = 1;
 		truck.droppingManager = dropping;
 		truck.bucketDropPosition = bucket.transform;
-		truck.notEnoughDirtMessage = Message("NotEnoughDirtMessage", 43).GetComponent<ChuksMessageScript>();
-		truck.truckFullMessage = Message("TruckFullMessage", 102).GetComponent<ChuksMessageScript>();
+		truck.notEnoughDirtMessage = Foreman("NotEnoughDirtMessage", 43).GetComponent<ChuksMessageScript>();
+		truck.truckFullMessage = Foreman("TruckFullMessage", 102).GetComponent<ChuksMessageScript>();
 
 		// The level's ground is the piles' ground; their shapes wait below it.
 		GroundDirtPileManager piles = new GameObject("GroundPiles").AddComponent<GroundDirtPileManager>();
@@ -70,7 +70,7 @@ public static partial class Scenes
 		listener.OnSuccessfulTruckDrop.showMenu = true;
 		listener.OnSuccessfulTruckDrop.selfDestroy = true;
 		listener.OnSuccessfulTruckDrop.DestoryTime = 1.5f;
-		listener.OnSuccessfulTruckDrop.EnableBeforeExit = new[] { Message("GoodScoopMessage", 30) };
+		listener.OnSuccessfulTruckDrop.EnableBeforeExit = new[] { Foreman("GoodScoopMessage", 30) };
 
 		FieldInfo index = typeof(TruckDirtPileManager).GetField("index", BindingFlags.Instance | BindingFlags.NonPublic);
 		Say(truck.gameObject, () => string.Format("Bucket holds {0:F1} dirt, {1}; truck pile {2}{3}, {4} scoops", digging.dirtAmount,

@@ -57,11 +57,8 @@ public static partial class Scenes
 		PerJobAchievement spin = Add<PerJobAchievement>("SpinThatTrack", false);
 		spin.EnableBeforeExit = Earned(0);
 		achievements.JobAchievements[0] = spin.gameObject;
-		AchievementOnCollision ramp = Add<AchievementOnCollision>("Ramp", false);
-		ramp.transform.position = new Vector3(8, 1, 0);
-		BoxCollider box = ramp.gameObject.AddComponent<BoxCollider>();
-		box.size = new Vector3(2, 2, 4);
-		box.isTrigger = true;
+		AchievementOnCollision ramp = Hazard<AchievementOnCollision>("Ramp", new Vector3(8, 1, 0), new Vector3(2, 2, 4), true);
+		ramp.gameObject.SetActive(false);
 		ramp.CollidingObjectTag = "Excavator";
 		ramp.AchievementIndex = 2;
 		ramp.EnableBeforeExit = Earned(2);

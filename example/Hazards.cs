@@ -77,7 +77,7 @@ public static partial class Scenes
 		return hazard;
 	}
 
-	/// <summary>A foreman message, off until something shows it, that leaves the HUD up.</summary>
+	/// <summary>A foreman message of one entry, off until something shows it, that shows the menu bar at its start and end.</summary>
 	static GameObject Foreman(string name, int index)
 	{
 		ChuksMessageScript chuck = Add<ChuksMessageScript>(name, false);
@@ -86,6 +86,7 @@ public static partial class Scenes
 		return chuck.gameObject;
 	}
 
+	/// <summary>One entry of the foreman's table, held a second at its end, switching these on then.</summary>
 	static ChuksMessageScript.ChuksMessage Message(int index, params GameObject[] enableOnEnd)
 	{
 		return new ChuksMessageScript.ChuksMessage { chuksMessageIndex = index, endPause = 1, EnableOnStart = new GameObject[0], DisableOnStart = new GameObject[0], EnableOnEnd = enableOnEnd, DisableOnEnd = new GameObject[0] };

@@ -153,7 +153,7 @@ public static partial class Scenes
 		GameObject message = Add<ChuksMessageScript>("ChuckMessage", false).gameObject;
 		ChuksMessageScript chuck = message.GetComponent<ChuksMessageScript>();
 		chuck.showMenuOnStart = chuck.ShowMenuOnEnd = true;
-		chuck.ChuksMessages = new[] { new ChuksMessageScript.ChuksMessage { chuksMessageIndex = 0, endPause = 1, EnableOnStart = new GameObject[0], DisableOnStart = new GameObject[0], EnableOnEnd = new[] { flag1 }, DisableOnEnd = new GameObject[0] } };
+		chuck.ChuksMessages = new[] { Message(0, flag1) };
 
 		Job.gui = Gui;
 		Job.Excavator = Excavator;
@@ -230,16 +230,12 @@ public static partial class Scenes
 	/// <summary>A checkpoint flag the excavator collects by driving into it, off until its task begins.</summary>
 	static GameObject Flag(string name, Vector3 at, GameObject[] next)
 	{
-		GameObject flag = new GameObject(name, typeof(BoxCollider));
-		flag.transform.position = at;
-		((BoxCollider)flag.collider).size = new Vector3(1, 2, 4);
-		flag.collider.isTrigger = true;
+		GameObject flag = Box(name, at, new Vector3(1, 2, 4), true, false);
 		CollectableObject collectable = flag.AddComponent<CollectableObject>();
 		Fill(collectable);
 		collectable.CollidingObjectTag = "Excavator";
 		collectable.setCheckpoint = true;
 		collectable.OnCollectionEnableObject = next;
-		flag.SetActive(false);
 		return flag;
 	}
 

@@ -42,15 +42,15 @@ public static partial class Scenes
 		// The shop: keys in a scroll view over the screen, two skin toggles, the foreman's refusals.
 		Gui.rcShopArea = Gui.viewArea = new Rect(0, 0, 1024, 768);
 		Gui.ShopSkin1.type = Gui.ShopSkin2.type = GUIItemData.Type.Toggle;
-		Gui.ChuckMsgOnSkinLocked = Message("SkinLockedMessage", 95);
+		Gui.ChuckMsgOnSkinLocked = Foreman("SkinLockedMessage", 95);
 		Puzzles = Add<PuzzleManager>("PuzzleManager");
-		Puzzles.ChukMsgOnNotEnoughSC = Message("NotEnoughCreditsMessage", 93);
+		Puzzles.ChukMsgOnNotEnoughSC = Foreman("NotEnoughCreditsMessage", 93);
 		Puzzles.puzzlesData = new PuzzleManager.PuzzleData[5];
 		Puzzles.objects = new PuzzleManager.PuzzleObjects[5];
 		Job.puzzleManager = Puzzles;
 
 		Transform exit = Part(null, "PuzzleExit", new Vector3(0, 0, 40));
-		GameObject locked = Message("LockedMessage", 92), allCollected = new GameObject("AllMeteorsCollected");
+		GameObject locked = Foreman("LockedMessage", 92), allCollected = new GameObject("AllMeteorsCollected");
 		allCollected.SetActive(false);
 		int[] hints = { 85, 86, 87, 89, 90 };
 		for (int i = 0; i < 5; i++)
@@ -62,7 +62,7 @@ public static partial class Scenes
 			Fill(portal);
 			portal.puzzleId = i;
 			portal.ChukMsgOnLockedPuzzle = locked;
-			portal.MeteorEnableState = Message("Puzzle" + (i + 1) + "Message", hints[i]);
+			portal.MeteorEnableState = Foreman("Puzzle" + (i + 1) + "Message", hints[i]);
 			portal.target_MoveToPosition = Part(null, "PuzzleEntry" + (i + 1), area);
 			portal.excavatorAnimation = move;
 
@@ -163,15 +163,6 @@ public static partial class Scenes
 		box.collider.isTrigger = trigger;
 		box.SetActive(active);
 		return box;
-	}
-
-	/// <summary>An inactive foreman message of one entry that shows the menu bar at its start and end.</summary>
-	static GameObject Message(string name, int index)
-	{
-		ChuksMessageScript chuck = Add<ChuksMessageScript>(name, false);
-		chuck.showMenuOnStart = chuck.ShowMenuOnEnd = true;
-		chuck.ChuksMessages = new[] { new ChuksMessageScript.ChuksMessage { chuksMessageIndex = index, endPause = 1, EnableOnStart = new GameObject[0], DisableOnStart = new GameObject[0], EnableOnEnd = new GameObject[0], DisableOnEnd = new GameObject[0] } };
-		return chuck.gameObject;
 	}
 
 	/// <summary>A meteor or green flag in a puzzle area, off until the puzzle shows it, that teleports the machine to the exit.</summary>

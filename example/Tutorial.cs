@@ -157,7 +157,10 @@ public static partial class Scenes
 		chuck.showMenuOnStart = chuck.ShowMenuOnEnd = true;
 		chuck.ChuksMessages = new ChuksMessageScript.ChuksMessage[indices.Length];
 		for (int i = 0; i < indices.Length; i++)
-			chuck.ChuksMessages[i] = new ChuksMessageScript.ChuksMessage { chuksMessageIndex = indices[i], innerPause = 0.5f, endPause = 1, EnableOnStart = new GameObject[0], DisableOnStart = new GameObject[0], EnableOnEnd = new GameObject[0], DisableOnEnd = new GameObject[0] };
+		{
+			chuck.ChuksMessages[i] = Message(indices[i]);
+			chuck.ChuksMessages[i].innerPause = 0.5f;
+		}
 		return chuck;
 	}
 
