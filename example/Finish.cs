@@ -1,10 +1,12 @@
-// The end of a job in the plain job level: collecting the last flag starts the foreman's end message,
-// which reports success (jobs 0-5: the success menu, whose Next opens the JobCompletionWindow payout
-// sheet; TimeBonus reads the clock first) or shows the free-play result (bonus jobs 6-8; job 6 ends
-// with the slalom, which earns Swervin the first time). Job 1 (the menu's Job 2) has two achievement
-// watchers, switched on by its AchievementManager while not yet earned: driving forward 1.5 s earns
-// Spin That Track, and backing into the ramp behind the start earns Ramp Rider, each with its flash,
-// banner and sound.
+// The end of a job in the plain job level: collecting the last flag (in the digging jobs 1, 3 and 5,
+// filling the truck or the ditch, see Digging.cs) starts the foreman's end message, which reports
+// success (jobs 0-5: the success menu, whose Next opens the JobCompletionWindow payout sheet; TimeBonus
+// reads the clock first) or shows the free-play result (bonus jobs 6-8; job 6 ends with the slalom,
+// which earns Swervin the first time). Job 1 (the menu's Job 2) has two achievement watchers besides
+// its digging ones, switched on by its AchievementManager while not yet earned: driving forward 1.5 s
+// earns Spin That Track, and backing into the ramp behind the start earns Ramp Rider, each with its
+// flash, banner and sound.
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -51,18 +53,38 @@ public static partial class Scenes
 		Job.jobCompletionWIndow = sheet;
 		if (Job.jobId != 1) return;
 
-		AchievementManager achievements = new GameObject("Achievements").AddComponent<AchievementManager>();
-		achievements.JobAchievements = new GameObject[22];
-		achievements.CheckJobSpecificAchievements = new[] { 0, 2 };
-		PerJobAchievement spin = Add<PerJobAchievement>("SpinThatTrack", false);
-		spin.EnableBeforeExit = Earned(0);
-		achievements.JobAchievements[0] = spin.gameObject;
+		Watcher(PerJobAchievement.CheckAchievement.Achivement_SpinThatTrack, 0);
 		AchievementOnCollision ramp = Hazard<AchievementOnCollision>("Ramp", new Vector3(8, 1, 0), new Vector3(2, 2, 4), true);
-		ramp.gameObject.SetActive(false);
 		ramp.CollidingObjectTag = "Excavator";
 		ramp.AchievementIndex = 2;
 		ramp.EnableBeforeExit = Earned(2);
-		achievements.JobAchievements[2] = ramp.gameObject;
+		Watch(2, ramp.gameObject);
+	}
+
+	/// <summary>A watcher of one of PerJobAchievement's checks, earning that achievement, under the level's achievement manager.</summary>
+	static PerJobAchievement Watcher(PerJobAchievement.CheckAchievement check, int achievement)
+	{
+		PerJobAchievement watcher = Add<PerJobAchievement>(check.ToString().Substring(11), false);
+		watcher.checkAchievement = check;
+		watcher.AchievementIndex = achievement;
+		watcher.EnableBeforeExit = Earned(achievement);
+		Watch(achievement, watcher.gameObject);
+		return watcher;
+	}
+
+	/// <summary>Puts a watcher, off, under the level's achievement manager (made with the first), which switches it on while its achievement is not yet earned.</summary>
+	static void Watch(int achievement, GameObject watcher)
+	{
+		watcher.SetActive(false);
+		GameObject manager = GameObject.Find("Achievements");
+		if (manager == null)
+		{
+			manager = new GameObject("Achievements", typeof(AchievementManager));
+			manager.GetComponent<AchievementManager>().JobAchievements = new GameObject[22];
+		}
+		AchievementManager achievements = manager.GetComponent<AchievementManager>();
+		achievements.JobAchievements[achievement] = watcher;
+		achievements.CheckJobSpecificAchievements = new List<int>(achievements.CheckJobSpecificAchievements) { achievement }.ToArray();
 	}
 
 	/// <summary>The green flash (off again after 2.5 s) and the fading banner that show an achievement earned.</summary>

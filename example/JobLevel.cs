@@ -168,8 +168,8 @@ public static partial class Scenes
 		Job.startState = State("StartState", message);
 		Job.restartState = State("RestartState", flag1);
 		if (Job.jobId == 13) BuildSandbox();
-		if (Job.jobId == 13) BuildDigging();
 		if (Job.jobId <= 8) BuildJobEnd();
+		if (Job.jobId == 13 || Job.jobId == 1 || Job.jobId == 3 || Job.jobId == 5) BuildDigging();
 		BuildControls();
 		BuildHazards();
 		if (Job.jobId == 12) BuildTutorial(); else BuildStages();

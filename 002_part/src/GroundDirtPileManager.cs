@@ -66,6 +66,9 @@ public class GroundDirtPileManager : MonoBehaviour
         }
         else
         {
+            // A drop on the open ground (or on its pile, below) counts toward the foreman's warnings
+            // and the job's failure.
+            if (dropOnGroundCounter != null) dropOnGroundCounter.gameObject.SetActive(true);
             // A new pile grows from zero to 0.7 scale in Update; later drops on it morph through
             // DirtPiles, then add 0.3 scale each.
             fromScale = 0.0f;
@@ -134,6 +137,7 @@ public class GroundDirtPileManager : MonoBehaviour
 		}
 		else
 		{
+    		if (dropOnGroundCounter != null) dropOnGroundCounter.gameObject.SetActive(true);
     		int index = CurDirtPileData.index;
     		int nextIndex = index + 1;
     		
