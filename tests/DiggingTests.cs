@@ -74,7 +74,6 @@ public class DiggingTests : GameTest
 		listener = managers.AddComponent<DroppingListener>();
 		listener.diggingManager = digging;
 		listener.truckDropManager = truck;
-		listener.LDitchDropManager = piles;
 		sandbox = managers.AddComponent<SandboxTruckDroppingListener>();
 		sandbox.diggingManager = digging;
 		sandbox.droppingManager = dropping;
