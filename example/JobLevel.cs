@@ -97,6 +97,8 @@ public static partial class Scenes
 			Gui.healthMeter.textures[i].disabledContent = new GUIContent();
 		}
 		Fill(Gui);
+		// While the foreman talks (enableGUI off) the menu bar's buttons that open a window are greyed out and take no clicks.
+		Gui.pauseButton.canBeDisabled = Gui.ChuksMessageButtons.canBeDisabled = Gui.shopButton.canBeDisabled = Gui.SandboxChecklistButton.canBeDisabled = true;
 		for (int i = 0; i < 4; i++) Gui.healthMeter.textures[i].Image = new Texture2D { name = "Health" + (4 - i) };
 		Gui.ChuksAudio = new[] { new AudioClip { name = "chuck" } };
 		Gui.MenuBar.type = Gui.chucksWindow.windowData.type = GUIItemData.Type.Box;

@@ -38,6 +38,8 @@ public static partial class Scenes
 		end.jobSuccess = true;
 		JobState dig = Stage("DigStage", end.gameObject);
 		dig.gameObject.AddComponent<ResetExcvOnDigging>();
+		// The machine stays put while the arm digs: the hold toggle is pressed and stays on.
+		dig.TrackLocked_Nonclickable = true;
 		AutoDestroyParticleSystem dust = Part(dig.transform, "Dust", Vector3.zero, typeof(ParticleSystem), typeof(AutoDestroyParticleSystem)).GetComponent<AutoDestroyParticleSystem>();
 		dust.waitingTime = 2;
 		dust.destroy = true;

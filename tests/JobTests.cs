@@ -92,7 +92,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void LoadCheckpointAfterAFailurePutsBackThePoseClockProgressHealthAndTheNextFlag()
+	public void LoadCheckpointAfterAFailurePutsBackThePoseClockProgressHealthAndTheNextFlagAndTheMachineDrivesOnToTheEnd()
 	{
 		Profile();
 		Run("click Play", "click Level1", "click  Job 1", "wait 10");
@@ -118,13 +118,17 @@ public class JobTests : GameTest
 		Assert.Equal(clock, Game.gui.TimeLable.content.text);
 		string back = Run("wait 1");
 		Assert.Contains("Box: MenuBar\nBox: background\nTexture: Progress\nTexture: Health3\nLabel: 00:", back);
-		Assert.Equal(pose, Scenes.Excavator.position);
 		Assert.Equal(1, Game.gui.progressBar.nCount);
 		Assert.Equal(1, Game.gui.healthMeter.nCount);
-		Assert.Equal(cratePlace + new Vector3(0, 0.1f, 0), crate.position);
 		Assert.True(!flag1.gameObject.activeSelf && flag2.gameObject.activeSelf);
 		Assert.False(Game.IsPaused());
 		Assert.NotEqual(back, Run("wait 2.5"));
+
+		// Loaded 2 units up, the machine and the crate have come down to the ground, and it drives on to the second flag.
+		Assert.True(Mathf.Abs(pose.y - 1.8f - Scenes.Excavator.position.y) < 0.01f);
+		Assert.True(Vector3.Distance(cratePlace, crate.position) < 0.01f);
+		Assert.Contains("Label: Well done.", Run("tilt 0.6 0 -0.8", "wait 1.9", "tilt 0 0.6 -0.8", "wait 2.5", "tilt 0 0 -1", "wait 1"));
+		Assert.Contains("Label: Job Completed", Run("wait 3"));
 	}
 
 	[Fact]

@@ -84,7 +84,7 @@ public class SandboxTests : GameTest
 		Assert.False(Scenes.Gui.showSandboxShopMenu);
 		Assert.Equal(0, Current.currentSkin);
 		Current.collectables[0] = 1;
-		Run("click shopButton", "click ShopSkin2");
+		Run("wait 4", "click shopButton", "click ShopSkin2");
 		Assert.Equal((int)ObjectSkinType.BLACK, PlayerPrefs.GetInt("AnnCS"));
 		Assert.Same(Scenes.Job.skins[1].mainSkin, GameObject.Find("Body").renderer.sharedMaterial);
 		Assert.Same(Scenes.Job.skins[1].tracks, GameObject.Find("LeftTracks").renderer.sharedMaterial);
@@ -115,7 +115,7 @@ public class SandboxTests : GameTest
 		Assert.True(Game.IsPaused());
 		RunUntil(() => Shows("Label: Saddle Up Ranger"));
 		Assert.Equal(new Vector3(150, 0, -100), Scenes.Excavator.position);
-		Assert.Equal(place + new Vector3(0, 0.1f, 0), container.position);
+		Assert.True(Vector3.Distance(place, container.position) < 0.01f);
 		Assert.True(puzzle.Collectable.activeSelf && !puzzle.GreenFlag.activeSelf);
 		RunUntil(() => camera.target == Scenes.Excavator);
 		Run("wait 1");

@@ -1,5 +1,6 @@
 // A plain stand-in for the Unity engine: colliders as world boxes, rays, rigidbodies that move by
-// their velocity, joints that reach their target at once, trigger and collision events, and Camera.
+// their velocity and fall under gravity, joints that reach their target at once, trigger and
+// collision events, and Camera.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -174,6 +175,26 @@ namespace UnityEngine
 		}
 		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
+
+		// Gravity, plainly: until one of its solid colliders rests on (or sinks a hair into) a solid
+		// collider of another root below it, the body falls, and it lands on the nearest.
+		internal void Fall(float dt, List<Collider> solids, Bounds[] boxes)
+		{
+			const float hair = 0.001f;
+			float gap = float.MaxValue;
+			for (int i = 0; i < solids.Count; i++)
+				if (solids[i].attached == this)
+					for (int j = 0; j < solids.Count; j++)
+					{
+						Bounds a = boxes[i], b = boxes[j];
+						if (solids[j].transform.root != transform.root && b.max.y <= a.max.y && a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.z <= b.max.z && a.max.z >= b.min.z)
+							gap = Math.Min(gap, a.min.y - b.max.y);
+					}
+			Vector3 v = velocity;
+			if (gap <= 0) v.y = Math.Max(v.y, 0);
+			else v.y = Math.Max(v.y - 9.81f * dt, -(gap + hair) / dt);
+			velocity = v;
+		}
 	}
 
 	// The target is reached at once: RotateObjects sets the same rotation as localRotation when it
@@ -238,15 +259,24 @@ namespace UnityEngine
 
 		internal static void Simulate(float dt)
 		{
+			List<Collider> solids = new List<Collider>();
+			foreach (Collider c in Player.Live<Collider>()) if (c.enabled && !c.isTrigger) solids.Add(c);
+			Bounds[] boxes = new Bounds[solids.Count];
+			for (int i = 0; i < boxes.Length; i++) boxes[i] = solids[i].bounds;
 			foreach (Rigidbody r in Player.Live<Rigidbody>())
-				if (!r.isKinematic && r.velocity != Vector3.zero) r.transform.position += r.velocity * dt;
+			{
+				if (r.isKinematic) continue;
+				// A joint holds its body to the one it hangs on.
+				if (r.GetComponent<ConfigurableJoint>() == null) r.Fall(dt, solids, boxes);
+				if (r.velocity != Vector3.zero) r.transform.position += r.velocity * dt;
+			}
 
 			if (ignored.Count > 0) ignored.RemoveWhere(p => p.a.destroyed || p.b.destroyed);
 
 			List<Collider> live = new List<Collider>();
 			foreach (Collider c in Player.Live<Collider>()) if (c.enabled) live.Add(c);
 			int n = live.Count;
-			Bounds[] boxes = new Bounds[n];
+			boxes = new Bounds[n];
 			Rigidbody[] bodies = new Rigidbody[n];
 			for (int i = 0; i < n; i++) { boxes[i] = live[i].bounds; bodies[i] = live[i].attached; }
 
