@@ -10,17 +10,24 @@ public class Host
 	bool touching;
 	bool began;
 	bool releasing;
-	Vector2 touchAt;
-	Vector2 touchDelta;
+	Vector2[] touchAt = new Vector2[0];
+	Vector2[] touchDelta = new Vector2[0];
 
 	public Host()
 	{
 		Scenes.Register();
 	}
 
-	/// <summary>Boots at scene 0 and runs until the menu shows, listing each new screen on the way.</summary>
-	public List<string> Start()
+	/// <summary>
+	/// Boots at scene 0 and runs until the menu shows, listing each new screen on the way. The command
+	/// line may name the platform booted on (--platform Android) and make this a Google Play build (--google-play).
+	/// </summary>
+	public List<string> Start(params string[] args)
 	{
+		for (int i = 0; i < args.Length; i++)
+			if (args[i] == "--platform" && i + 1 < args.Length) Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i]);
+			else if (args[i] == "--google-play") Scenes.BuildForGooglePlay = true;
+			else Console.WriteLine("unknown argument: " + args[i]);
 		return Boot(0, Scenes.Menu);
 	}
 
@@ -56,14 +63,15 @@ public class Host
 
 	public void Frame()
 	{
-		if (releasing) Input.touches = new[] { new Touch { position = touchAt, deltaPosition = touchDelta, phase = TouchPhase.Ended, deltaTime = Time.deltaTime } };
-		else if (began) Input.touches = new[] { new Touch { position = touchAt, phase = TouchPhase.Began } };
-		else if (touching) Input.touches = new[] { new Touch { position = touchAt, deltaPosition = touchDelta, deltaTime = Time.deltaTime, phase = touchDelta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved } };
-		else Input.touches = new Touch[0];
+		Touch[] touches = new Touch[touching ? touchAt.Length : 0];
+		for (int i = 0; i < touches.Length; i++)
+			touches[i] = new Touch { position = touchAt[i], deltaPosition = touchDelta[i], deltaTime = Time.deltaTime,
+				phase = releasing ? TouchPhase.Ended : began ? TouchPhase.Began : touchDelta[i] == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved };
+		Input.touches = touches;
 		Player.Step();
 		if (releasing) { releasing = false; touching = false; }
 		began = false;
-		touchDelta = Vector2.zero;
+		touchDelta = new Vector2[touchAt.Length];
 	}
 
 	public void Run(float seconds)
@@ -93,20 +101,33 @@ public class Host
 				Run(0.1f);
 				break;
 			case "touch":
-				float[] p = Numbers(rest);
-				Vector2 at = new Vector2(p[0], p[1]);
-				if (touching) touchDelta = at - touchAt;
-				else began = true;
+				// One or two fingers (touch x1 y1 x2 y2) put down, or moved when as many are down.
+				Vector2[] at = Points(rest);
+				if (!touching || at.Length != touchAt.Length) { began = true; touchAt = at; touchDelta = new Vector2[at.Length]; }
+				else Moved(at);
 				touching = true;
-				touchAt = at;
 				Frame();
 				break;
 			case "release":
-				// Lifted where it was, or (release x y) moved there in the same frame, as a flick.
-				float[] last = Numbers(rest);
-				if (last.Length == 2) { touchDelta = new Vector2(last[0], last[1]) - touchAt; touchAt = new Vector2(last[0], last[1]); }
+				// Lifted where they were, or (release x y ...) moved there in the same frame, as a flick.
+				Vector2[] last = Points(rest);
+				if (last.Length > 0 && last.Length == touchAt.Length) Moved(last);
 				releasing = true;
 				Frame();
+				break;
+			case "mouse":
+				// The mouse moved to x y; with "press" its button goes down there for one frame, which is also a GUI click there.
+				bool press = rest.EndsWith(" press");
+				float[] m = Numbers(press ? rest.Substring(0, rest.Length - 6) : rest);
+				Input.mousePosition = new Vector3(m[0], m[1], 0);
+				Input.mouseDown = press;
+				if (press) GUI.ClickAt(new Vector2(m[0], Screen.height - m[1]));
+				Frame();
+				Input.mouseDown = false;
+				break;
+			case "open":
+				// A scene by build index, played alone from a new start, as the editor plays the scene it has open.
+				Boot(int.Parse(rest), int.Parse(rest));
 				break;
 			case "wait":
 				Run(Numbers(rest)[0]);
@@ -126,6 +147,22 @@ public class Host
 	public void Quit()
 	{
 		Player.Quit();
+	}
+
+	/// <summary>The fingers moved to the points given, one for each finger down.</summary>
+	void Moved(Vector2[] to)
+	{
+		for (int i = 0; i < to.Length; i++) touchDelta[i] = to[i] - touchAt[i];
+		touchAt = to;
+	}
+
+	/// <summary>The x y pairs in the text, in pixels from the bottom left.</summary>
+	static Vector2[] Points(string text)
+	{
+		float[] n = Numbers(text);
+		Vector2[] points = new Vector2[n.Length / 2];
+		for (int i = 0; i < points.Length; i++) points[i] = new Vector2(n[2 * i], n[2 * i + 1]);
+		return points;
 	}
 
 	static float[] Numbers(string text)

@@ -1,5 +1,6 @@
 // The start: plays Unity's part for the game's scripts. Reads one command a line from standard
-// input and prints what the GUI drew after each (see Host.Execute for the commands).
+// input and prints what the GUI drew after each (see Host.Execute for the commands). Its command
+// line is Host.Start's: --platform <name>, --google-play.
 using System;
 
 public static class Program
@@ -7,7 +8,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Host host = new Host();
-		foreach (string line in host.Start()) Console.WriteLine(line);
+		foreach (string line in host.Start(args)) Console.WriteLine(line);
 		string command;
 		while ((command = Console.ReadLine()) != null)
 		{
