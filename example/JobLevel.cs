@@ -83,6 +83,8 @@ public static partial class Scenes
 		gestures.FollowCamTransform = cameras.FollowCamTransform;
 		Say(cameras.gameObject, () => string.Format("Camera fov {0:F0}, yaw {1:F0}, pitch {2:F0}, {3:F1} from the machine, last gesture {4}", cameras.InnerCamera.fieldOfView,
 			cameras.InnerCamera.transform.eulerAngles.y, cameras.InnerCamera.transform.eulerAngles.x, Vector3.Distance(cameras.InnerCamera.transform.position, Excavator.position), GameStateManager.Instance.touchEvent));
+		// An object that keeps to the follow camera's pose, taking the rig from GameStateManager.
+		Add<UpdatePosition>("FollowCamPose").followcam = true;
 
 		// The HUD, switched on by JobSpecifics; its health meter has four images and fails on the last.
 		GameObject hud = new GameObject("InGameGUI");

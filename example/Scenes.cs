@@ -18,6 +18,7 @@ public static partial class Scenes
 		Player.Scenes[Terrain] = BuildTerrain;
 		Player.Scenes[Menu] = BuildMenu;
 		for (int level = FirstJob; level <= Sandbox; level++) Player.Scenes[level] = BuildJobLevel;
+		RegisterExtras();
 	}
 
 	static void BuildSplash()
