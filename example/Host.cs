@@ -126,8 +126,9 @@ public class Host
 				Input.mouseDown = false;
 				break;
 			case "open":
-				// A scene by build index, played alone from a new start, as the editor plays the scene it has open.
-				Boot(int.Parse(rest), int.Parse(rest));
+				// Any scene by build index, loaded in the running game (its GameStateManager stays), as the editor opens and plays it.
+				Application.LoadLevel(int.Parse(rest));
+				Run(0.3f);
 				break;
 			case "wait":
 				Run(Numbers(rest)[0]);
