@@ -23,25 +23,23 @@ public class BootTests : GameTest
 		string expansion = Path.Combine(folder, "obb");
 		Directory.CreateDirectory(expansion);
 		Environment.SetEnvironmentVariable("OBB_EXPANSION_PATH", expansion);
-		Scenes.BuildForGooglePlay = true;
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);
 		try
 		{
-			host.Boot(Scenes.Obb, Scenes.Splash);
+			host.Start("--google-play");
 			Assert.Equal(Scenes.Obb, Application.loadedLevel);
 			Assert.Contains("only on Android", log.ToString());
 
-			Application.platform = RuntimePlatform.Android;
-			host.Boot(Scenes.Obb, Scenes.Splash);
+			host.Start("--platform", "Android", "--google-play");
 			Assert.Equal(Scenes.Obb, Application.loadedLevel);
 			Assert.Contains("cannot be had here", log.ToString());
 			Assert.Contains("waiting: mainPath: ", log.ToString());
 
 			File.WriteAllText(Path.Combine(expansion, "main.1.example.obb"), "data");
-			host.Boot(Scenes.Obb, Scenes.Splash);
-			Assert.Equal(Scenes.Splash, Application.loadedLevel);
+			host.Start("--platform", "Android", "--google-play");
+			Assert.Equal(Scenes.Menu, Application.loadedLevel);
 		}
 		finally
 		{

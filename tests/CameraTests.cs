@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -6,7 +7,8 @@ using Xunit;
 /// <summary>
 /// The camera rig of the example's job level, reached from the menu: the cab camera (field of view
 /// 76) that the console's CameraButton blends to the follow camera (55), whose gesture handler
-/// orbits the excavator as touches routed through GameStateManager turn and zoom it.
+/// orbits the excavator as touches routed through GameStateManager turn and zoom it; and job 3's
+/// fly-through.
 /// </summary>
 public class CameraTests : GameTest
 {
@@ -15,56 +17,32 @@ public class CameraTests : GameTest
 	GestureBasedCameraHandler handler;
 	Transform excavator;
 
-	void StartJob()
+	void StartJob(int level = Scenes.FirstJob)
 	{
 		host.Start();
 		Profile("Cam");
-		Application.LoadLevel(Scenes.FirstJob);
-		host.Run(1f);
+		Run("open " + level);
 		game = GameStateManager.Instance;
 		rig = game.switchCamera;
 		handler = rig.cameraHandler;
 		excavator = Scenes.Excavator;
 	}
 
-	static Transform Child(Transform parent, string name, Vector3 position, Quaternion rotation)
+	/// <summary>Fingers put down at their points, each moved by its step each frame for the given frames, then lifted (point, step, point, step).</summary>
+	void Fingers(int frames, params Vector2[] pointAndStep)
 	{
-		Transform t = new GameObject(name).transform;
-		t.parent = parent;
-		t.localPosition = position;
-		t.localRotation = rotation;
-		return t;
+		for (int i = 0; i <= frames; i++)
+		{
+			string touch = "touch";
+			for (int f = 0; f < pointAndStep.Length; f += 2)
+				touch += string.Format(CultureInfo.InvariantCulture, " {0} {1}", pointAndStep[f].x + pointAndStep[f + 1].x * i, pointAndStep[f].y + pointAndStep[f + 1].y * i);
+			Run(touch);
+		}
+		Run("release");
 	}
 
-	static Touch Finger(float x, float y, float dx, float dy, TouchPhase phase)
-	{
-		return new Touch { position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy), phase = phase };
-	}
-
-	static void Frame(params Touch[] touches)
-	{
-		Input.touches = touches;
-		Player.Step();
-		Input.touches = new Touch[0];
-	}
-
-	/// <summary>One finger from (x, y), moving by (dx, dy) each frame for the given frames, then lifted.</summary>
-	static void Drag(float x, float y, float dx, float dy, int frames)
-	{
-		Frame(Finger(x, y, 0, 0, TouchPhase.Began));
-		for (int i = 1; i <= frames; i++)
-			Frame(Finger(x + dx * i, y + dy * i, dx, dy, TouchPhase.Moved));
-		Frame(Finger(x + dx * frames, y + dy * frames, 0, 0, TouchPhase.Ended));
-	}
-
-	/// <summary>Two fingers at a and b, each moving by its delta each frame for the given frames.</summary>
-	static void TwoFingers(Vector2 a, Vector2 da, Vector2 b, Vector2 db, int frames)
-	{
-		Frame(Finger(a.x, a.y, 0, 0, TouchPhase.Began), Finger(b.x, b.y, 0, 0, TouchPhase.Began));
-		for (int i = 1; i <= frames; i++)
-			Frame(Finger(a.x + da.x * i, a.y + da.y * i, da.x, da.y, TouchPhase.Moved), Finger(b.x + db.x * i, b.y + db.y * i, db.x, db.y, TouchPhase.Moved));
-		Frame(Finger(a.x + da.x * frames, a.y + da.y * frames, 0, 0, TouchPhase.Ended), Finger(b.x + db.x * frames, b.y + db.y * frames, 0, 0, TouchPhase.Ended));
-	}
+	void Drag(float x, float y, float dx, float dy, int frames) { Fingers(frames, new Vector2(x, y), new Vector2(dx, dy)); }
+	void TwoFingers(Vector2 a, Vector2 da, Vector2 b, Vector2 db, int frames) { Fingers(frames, a, da, b, db); }
 
 	// Turned from the yaw at the start of the test, in -180..180, so a start near 270 does not wrap.
 	float yaw0;
@@ -104,8 +82,7 @@ public class CameraTests : GameTest
 	public void DragsTurnAndPinchesZoomTheFollowCameraThroughGameStateManager()
 	{
 		StartJob();
-		Application.platform = RuntimePlatform.Android;
-		Run("click CameraButton", "wait 1");
+		Run("platform Android", "click CameraButton", "wait 1");
 		yaw0 = handler.transform.eulerAngles.y;
 		float distance = Distance();
 
@@ -115,14 +92,11 @@ public class CameraTests : GameTest
 		Assert.True(Vector3.Dot(handler.transform.rotation * Vector3.forward, (excavator.position - handler.transform.position).normalized) > 0.999f);
 		Assert.True(handler.swiped);
 
-		Frame(Finger(400, 300, 0, 0, TouchPhase.Began));
-		Frame(Finger(400, 300, 0, 0, TouchPhase.Ended));
+		Run("touch 400 300", "release");
 		Assert.Equal(GameStateManager.TouchInputEvent.Tapped, game.touchEvent);
 		Assert.Equal(45f, Yaw(), 1);
 
-		Frame(Finger(400, 300, 0, 0, TouchPhase.Began));
-		Frame(Finger(420, 300, 20, 0, TouchPhase.Moved));
-		Frame(Finger(440, 300, 20, 0, TouchPhase.Ended));
+		Run("touch 400 300", "touch 420 300", "release 440 300");
 		Assert.Equal(GameStateManager.TouchInputEvent.QuickSwiped, game.touchEvent);
 		float released = Yaw();
 		host.Run(1f);
@@ -153,7 +127,7 @@ public class CameraTests : GameTest
 	public void PitchStaysWithinTheVerticalLimits()
 	{
 		StartJob();
-		Application.platform = RuntimePlatform.Android;
+		Run("platform Android");
 		// A follow pose below the lower limit reads as a pitch of 350; it is taken as -10 and clamped.
 		rig.FollowCamTransform.rotation = Quaternion.Euler(-10, -90, 0);
 		Run("click CameraButton", "wait 1");
@@ -167,26 +141,12 @@ public class CameraTests : GameTest
 	[Fact]
 	public void FlyThroughFollowsTheCurvePausesAtItsIndexAndGivesTheCameraBack()
 	{
-		StartJob();
-		Vector3[] points = { new Vector3(0, 5, -20), new Vector3(10, 5, -10), new Vector3(10, 5, 10), new Vector3(0, 5, 20) };
-		GameObject shown = new GameObject("ShownOnPause");
-		shown.SetActive(false);
-		CameraAnimation fly = null;
-		Player.Build(() =>
-		{
-			fly = new GameObject("FlyThrough", typeof(BezierCurve), typeof(CameraAnimation)).GetComponent<CameraAnimation>();
-			foreach (Vector3 p in points)
-				Child(fly.transform, "Point", p, Quaternion.identity);
-			fly.InitAnimationPosition = Child(null, "Init", points[0], Quaternion.identity).gameObject;
-			fly.ExitAnimationPosition = Child(null, "Exit", new Vector3(0, 3, -8), Quaternion.identity).gameObject;
-			fly.max_traversal = 1;
-			fly.Speed = 3;
-			CameraAnimation.PauseInAnimation pause = new CameraAnimation.PauseInAnimation { index = 1, pauseTime = 0.5f, speedForNextPosition = 5, EnableOnPause = new[] { shown }, DisableOnPause = new GameObject[0] };
-			((List<CameraAnimation.PauseInAnimation>)typeof(CameraAnimation).GetField("pauseInAnimation", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fly)).Add(pause);
-		});
+		StartJob(Scenes.FirstJob + 3);
+		CameraAnimation fly = (CameraAnimation)Object.FindObjectOfType(typeof(CameraAnimation));
+		GameObject shown = ((List<CameraAnimation.PauseInAnimation>)typeof(CameraAnimation).GetField("pauseInAnimation", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(fly))[0].EnableOnPause[0];
+		Vector3 stop = new Vector3(10, 5, -10);   // the curve's second point, where it pauses
 		Transform camera = handler.transform;
 
-		host.Run(0.3f);
 		Assert.Equal(fly.transform, camera.parent);
 		Vector3 from = camera.position;
 		host.Run(0.02f);
@@ -195,13 +155,13 @@ public class CameraTests : GameTest
 		for (int i = 0; i < 200 && !shown.activeSelf; i++)
 			host.Run(0.02f);
 		Assert.True(shown.activeSelf);
-		Assert.True(Vector3.Distance(camera.position, points[1]) < 0.5f);
+		Assert.True(Vector3.Distance(camera.position, stop) < 0.5f);
 		Vector3 paused = camera.position;
 		host.Run(0.4f);
 		Assert.Equal(paused, camera.position);
 
 		host.Run(0.4f);
-		Assert.True(Vector3.Distance(camera.position, points[1]) > 1f);
+		Assert.True(Vector3.Distance(camera.position, stop) > 1f);
 		host.Run(3f);
 		Assert.False(fly.gameObject.activeSelf);
 		Assert.Equal(excavator, camera.parent);

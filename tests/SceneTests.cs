@@ -8,29 +8,19 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The scenes of their own, built plainly here as a scene would hold them: the storybook, the end
-/// screen, the code lock and the ball thrower; and the analytics hits, read by a listener on this
-/// machine that http_proxy points at.
+/// The example's scenes of their own, opened by build index: the storybook, the end screen, the
+/// code lock and the ball thrower; and the analytics hits, read by a listener on this machine that
+/// http_proxy points at.
 /// </summary>
 public class SceneTests : GameTest
 {
-	const int Other = 20;
-
-	/// <summary>Boots to the menu with a profile (clicks play at its volume), then loads the scene that build makes.</summary>
-	void Open(Action build)
+	/// <summary>Boots to the menu with a profile (clicks play at its volume), then opens the scene at that build index; its T.</summary>
+	T Open<T>(int scene) where T : Component
 	{
 		host.Start();
 		Profile();
-		Player.Scenes[Other] = build;
-		Application.LoadLevel(Other);
-		host.Run(0.3f);
-	}
-
-	/// <summary>A developer scene: nothing else, no game state.</summary>
-	void Boot(Action build)
-	{
-		Player.Scenes[Other] = build;
-		host.Boot(Other, Other);
+		Run("open " + scene);
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
 	static string Printed(Action run)
@@ -43,41 +33,11 @@ public class SceneTests : GameTest
 		return log.ToString();
 	}
 
-	static PageCurl Page(int i)
-	{
-		GameObject go = new GameObject("Page" + i, typeof(MeshFilter));
-		go.GetComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 0, 1), new Vector3(1, 0, 1) }, triangles = new[] { 0, 2, 1, 1, 2, 3 } };
-		PageCurl page = go.AddComponent<PageCurl>();
-		Scenes.Fill(page);
-		page.pageAnimationPoints = new[]
-		{
-			new PageCurl.PageAnimationPoints { time = 0.5f, theta = 60, apex = -1, speed = 1, easePowerTheta = 1 },
-			new PageCurl.PageAnimationPoints { time = 1, theta = 30, apex = -2, speed = 1, easePowerTheta = 1 },
-			new PageCurl.PageAnimationPoints { time = 1, theta = 10, apex = -3, speed = 1, easePowerTheta = 1 },
-		};
-		page.pageClosedPosition = new Vector3(-1, 0, 0);
-		return page;
-	}
-
 	[Fact]
 	public void StorybookTurnsPagesForwardAndBackThenShowsTheEnd()
 	{
-		SceneGUI book = null;
-		GameObject end = null;
-		Open(() =>
-		{
-			end = new GameObject("End");
-			end.SetActive(false);
-			book = Scenes.Add<SceneGUI>("Book");
-			book.pages = new[] { Page(0), Page(1), Page(2) };
-			book.endSceneObject = end;
-			book.currentCamera = new GameObject("Camera", typeof(Camera)).GetComponent<Camera>();
-			book.toCaameraPosition = new Vector3(0, 5, -3);
-			book.toCaameraRotation = new Vector3(60, 0, 0);
-			book.fromFOV = 60;
-			book.toFOV = 40;
-			book.Speed = 2;
-		});
+		SceneGUI book = Open<SceneGUI>(Scenes.Storybook);
+		GameObject end = book.endSceneObject;
 		Vector3[] flat = book.pages[0].GetComponent<MeshFilter>().mesh.vertices;
 		Assert.DoesNotContain("Button: prevPage", Run("click nextPage"));
 		host.Run(0.5f);
@@ -105,7 +65,7 @@ public class SceneTests : GameTest
 	[Fact]
 	public void EndScreenShowsItsMessagesOpensItsLinksAndLoadsTheNextLevelASecondLater()
 	{
-		Open(() => Scenes.Add<FinalGUI>("Final").nextLevel = Scenes.Menu);
+		Open<FinalGUI>(Scenes.EndScreen);
 		string shown = string.Join("\n", Host.Drawn());
 		Assert.Contains("Label: Congratulations!", shown);
 		Assert.Contains("Label: Thanks for playing!", shown);
@@ -116,7 +76,7 @@ public class SceneTests : GameTest
 		Assert.Contains("OpenURL http://www.studio.example", printed);
 		Run("click nextButton");
 		host.Run(0.8f);
-		Assert.Equal(Other, Application.loadedLevel);
+		Assert.Equal(Scenes.EndScreen, Application.loadedLevel);
 		host.Run(0.2f);
 		Assert.Equal(Scenes.Menu, Application.loadedLevel);
 	}
@@ -124,32 +84,11 @@ public class SceneTests : GameTest
 	[Fact]
 	public void CodeLockJudgesTheOrderOfTheFourCollidersAfterItsWindow()
 	{
-		Camera camera = null;
-		Boot(() =>
-		{
-			camera = new GameObject("Camera", typeof(Camera)).GetComponent<Camera>();
-			Code code = camera.gameObject.AddComponent<Code>();
-			code.colliders = new Collider[4];
-			for (int i = 0; i < 4; i++)
-			{
-				Ray ray = camera.ScreenPointToRay(new Vector3(200 + 200 * i, 384, 0));
-				code.colliders[i] = new GameObject("Colour" + i, typeof(BoxCollider)).GetComponent<Collider>();
-				code.colliders[i].transform.position = ray.origin + ray.direction * 10;
-			}
-		});
-		foreach (int i in new[] { 1, 0, 2, 3 })
-		{
-			Input.mousePosition = new Vector3(200 + 200 * i, 384, 0);
-			host.Frame();
-		}
-		Input.mousePosition = new Vector3(100, 700, 0);
+		// Colliders 0 to 3 lie under x 200, 400, 600 and 800 across the middle of the screen.
+		Open<Code>(Scenes.CodeLock);
+		Run("mouse 400 384", "mouse 200 384", "mouse 600 384", "mouse 800 384", "mouse 100 700");
 		Assert.Contains("Label: Failed", Run("wait 5"));
-		foreach (int i in new[] { 0, 1, 2, 3 })
-		{
-			Input.mousePosition = new Vector3(200 + 200 * i, 384, 0);
-			host.Frame();
-		}
-		Input.mousePosition = new Vector3(100, 700, 0);
+		Run("mouse 200 384", "mouse 400 384", "mouse 600 384", "mouse 800 384", "mouse 100 700");
 		Assert.DoesNotContain("Label: Success", Run("wait 1"));
 		Assert.Contains("Label: Success", Run("wait 5"));
 	}
@@ -157,28 +96,15 @@ public class SceneTests : GameTest
 	[Fact]
 	public void MouseFireThrowsOneBallWithTheSliderForceAndRemovesItAfterTheDelay()
 	{
-		TestMouseFire fire = null;
-		Boot(() =>
-		{
-			fire = new GameObject("Camera", typeof(Camera)).AddComponent<TestMouseFire>();
-			fire.ballprefab = new GameObject("Ball", typeof(SphereCollider), typeof(Rigidbody));
-			fire.ballprefab.transform.position = new Vector3(0, -100, 0);
-			fire.delayToDestroy = 1;
-		});
-		GUI.ClickAt(new Vector2(40 + 1004 * 0.1f, 768 - 21 + 15));
-		host.Frame();
-		GUI.ClickAt(new Vector2(40 + 1004 * 0.2f, 768 - 81 + 15));
-		host.Frame();
+		// The X and Z sliders run 0 to 100000 from x 40 to 1044, at 6 and 66 up from the bottom; each click also throws a ball, gone a second later.
+		TestMouseFire fire = Open<TestMouseFire>(Scenes.BallThrower);
+		Run("mouse 140.4 6 press", "wait 1.1", "mouse 240.8 66 press", "wait 1.1");
 		Assert.True(Vector3.Distance(new Vector3(10000, 0, 20000), fire.force) < 1);
 
-		Input.mousePosition = new Vector3(512, 384, 0);
-		Input.mouseDown = true;
-		host.Frame();
+		Run("mouse 512 384 press");
 		GameObject ball = fire.lastBall;
 		Vector3 from = ball.transform.position;
-		host.Frame();
-		host.Frame();
-		Input.mouseDown = false;
+		Run("mouse 512 384 press");
 		Assert.Same(ball, fire.lastBall);
 		Assert.True(Vector3.Distance((ball.transform.position - from).normalized, fire.force.normalized) < 0.001f);
 		host.Run(1.1f);
