@@ -31,16 +31,16 @@ public static partial class Scenes
 		};
 		Player.Scenes[CameraView] = () =>
 		{
-			InsideCameraView view = CameraAt(Vector3.zero).gameObject.AddComponent<InsideCameraView>();
+			InsideCameraView view = NewCamera().gameObject.AddComponent<InsideCameraView>();
 			view.target = Part(null, "Target", new Vector3(10, 0, 10));
 			Say(view.gameObject, () => "Camera turned " + view.transform.eulerAngles);
 		};
 	}
 
-	/// <summary>A camera at that spot, looking along z.</summary>
-	static Camera CameraAt(Vector3 at)
+	/// <summary>A camera at the origin, looking along z.</summary>
+	static Camera NewCamera()
 	{
-		return Part(null, "Camera", at, typeof(Camera)).camera;
+		return Part(null, "Camera", Vector3.zero, typeof(Camera)).camera;
 	}
 
 	/// <summary>Three pages that curl open and shut, a camera that moves onto the book at the first page, and the end object shown after the last.</summary>
@@ -65,7 +65,7 @@ public static partial class Scenes
 			book.pages[i].pageClosedPosition = new Vector3(-1, 0, 0);
 		}
 		book.endSceneObject = end;
-		book.currentCamera = CameraAt(Vector3.zero);
+		book.currentCamera = NewCamera();
 		book.toCaameraPosition = new Vector3(0, 5, -3);
 		book.toCaameraRotation = new Vector3(60, 0, 0);
 		book.fromFOV = 60;
@@ -78,7 +78,7 @@ public static partial class Scenes
 	/// <summary>The code lock: a camera and four colliders in front of it, at x 200, 400, 600 and 800 across the middle of the screen.</summary>
 	static void BuildCodeLock()
 	{
-		Camera camera = CameraAt(Vector3.zero);
+		Camera camera = NewCamera();
 		Code code = camera.gameObject.AddComponent<Code>();
 		code.colliders = new Collider[4];
 		for (int i = 0; i < 4; i++)
@@ -91,7 +91,7 @@ public static partial class Scenes
 	/// <summary>The ball thrower: a camera, and a ball prefab kept out of the way below.</summary>
 	static void BuildMouseFire()
 	{
-		TestMouseFire fire = CameraAt(Vector3.zero).gameObject.AddComponent<TestMouseFire>();
+		TestMouseFire fire = NewCamera().gameObject.AddComponent<TestMouseFire>();
 		fire.ballprefab = Part(null, "Ball", new Vector3(0, -100, 0), typeof(SphereCollider), typeof(Rigidbody)).gameObject;
 		fire.delayToDestroy = 1;
 		Say(fire.gameObject, () => fire.lastBall == null ? "No ball" : "A ball moving along " + fire.lastBall.rigidbody.velocity.normalized);
