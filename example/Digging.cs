@@ -44,7 +44,7 @@ public static partial class Scenes
 		GroundDirtPileManager ditch = null;
 		if (Job.jobId == 3 || Job.jobId == 5)
 		{
-			ditch = Box("Ditch", new Vector3(0, -0.5f, -6), new Vector3(6, 1, 3), true, true).AddComponent<GroundDirtPileManager>();
+			ditch = Box("Ditch", new Vector3(0, -0.5f, -6), new Vector3(6, 1, 4), true, true).AddComponent<GroundDirtPileManager>();
 			ditch.DirtPiles = new[] { Mound(null, "DitchPile", new Vector3(0, -50, 0), 1, 0.5f, true), Mound(null, "DitchPile2", new Vector3(0, -50, 0), 1.2f, 0.8f, true) };
 			ditch.MorphingSpeed = 2;
 			ditch.droppingManager = dropping;
