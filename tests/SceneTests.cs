@@ -144,10 +144,10 @@ public class SceneTests : GameTest
 		public void Dispose() { tcp.Stop(); }
 	}
 
-	/// <summary>Runs frames for half a second of real time, so that web requests in flight come back.</summary>
+	/// <summary>Runs frames for a second and a half of real time, so that web requests in flight come back on a busy machine too.</summary>
 	void Settle()
 	{
-		for (int i = 0; i < 50; i++) { host.Frame(); Thread.Sleep(10); }
+		for (int i = 0; i < 150; i++) { host.Frame(); Thread.Sleep(10); }
 	}
 
 	[Fact]

@@ -346,6 +346,8 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (f.Name != "owner") f.SetValue(to, f.FieldType.IsArray && f.GetValue(from) != null ? ((Array)f.GetValue(from)).Clone() : f.GetValue(from));
+			// As in Unity, a copy starts at rest: the original's fall or push is not carried over.
+			if (to is Rigidbody) ((Rigidbody)to).velocity = Vector3.zero;
 		}
 
 		static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
