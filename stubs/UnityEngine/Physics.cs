@@ -178,16 +178,16 @@ namespace UnityEngine
 
 		// Gravity, plainly: until one of its solid colliders rests on (or sinks a hair into) a solid
 		// collider of another root below it, the body falls, and it lands on the nearest.
-		internal void Fall(float dt, List<Collider> solids, Bounds[] boxes)
+		internal void Fall(float dt, List<Collider> live, Bounds[] boxes, Rigidbody[] bodies)
 		{
 			const float hair = 0.001f;
 			float gap = float.MaxValue;
-			for (int i = 0; i < solids.Count; i++)
-				if (solids[i].attached == this)
-					for (int j = 0; j < solids.Count; j++)
+			for (int i = 0; i < live.Count; i++)
+				if (bodies[i] == this && !live[i].isTrigger)
+					for (int j = 0; j < live.Count; j++)
 					{
 						Bounds a = boxes[i], b = boxes[j];
-						if (solids[j].transform.root != transform.root && b.max.y <= a.max.y && a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.z <= b.max.z && a.max.z >= b.min.z)
+						if (!live[j].isTrigger && live[j].transform.root != transform.root && b.max.y <= a.max.y && a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.z <= b.max.z && a.max.z >= b.min.z)
 							gap = Math.Min(gap, a.min.y - b.max.y);
 					}
 			Vector3 v = velocity;
@@ -259,26 +259,23 @@ namespace UnityEngine
 
 		internal static void Simulate(float dt)
 		{
-			List<Collider> solids = new List<Collider>();
-			foreach (Collider c in Player.Live<Collider>()) if (c.enabled && !c.isTrigger) solids.Add(c);
-			Bounds[] boxes = new Bounds[solids.Count];
-			for (int i = 0; i < boxes.Length; i++) boxes[i] = solids[i].bounds;
+			List<Collider> live = new List<Collider>();
+			foreach (Collider c in Player.Live<Collider>()) if (c.enabled) live.Add(c);
+			int n = live.Count;
+			Bounds[] boxes = new Bounds[n];
+			Rigidbody[] bodies = new Rigidbody[n];
+			for (int i = 0; i < n; i++) { boxes[i] = live[i].bounds; bodies[i] = live[i].attached; }
 			foreach (Rigidbody r in Player.Live<Rigidbody>())
 			{
 				if (r.isKinematic) continue;
 				// A joint holds its body to the one it hangs on.
-				if (r.GetComponent<ConfigurableJoint>() == null) r.Fall(dt, solids, boxes);
+				if (r.GetComponent<ConfigurableJoint>() == null) r.Fall(dt, live, boxes, bodies);
 				if (r.velocity != Vector3.zero) r.transform.position += r.velocity * dt;
 			}
+			// The moves change the boxes.
+			for (int i = 0; i < n; i++) boxes[i] = live[i].bounds;
 
 			if (ignored.Count > 0) ignored.RemoveWhere(p => p.a.destroyed || p.b.destroyed);
-
-			List<Collider> live = new List<Collider>();
-			foreach (Collider c in Player.Live<Collider>()) if (c.enabled) live.Add(c);
-			int n = live.Count;
-			boxes = new Bounds[n];
-			Rigidbody[] bodies = new Rigidbody[n];
-			for (int i = 0; i < n; i++) { boxes[i] = live[i].bounds; bodies[i] = live[i].attached; }
 
 			Dictionary<Pair, bool> now = new Dictionary<Pair, bool>();
 			for (int i = 0; i < n; i++)
