@@ -115,6 +115,10 @@ public class CameraTests : GameTest
 		TwoFingers(new Vector2(450, 300), new Vector2(10, 0), new Vector2(550, 300), new Vector2(10, 0), 5);
 		Assert.Equal(GameStateManager.TouchInputEvent.Panned, game.touchEvent);
 		Assert.Equal(yaw + 15, Yaw(), 1);
+		// Fingers put down farther apart than the last gesture ended pan too, and zoom nothing.
+		float far = Distance();
+		TwoFingers(new Vector2(400, 300), new Vector2(10, 0), new Vector2(600, 300), new Vector2(10, 0), 5);
+		Assert.Equal(far, Distance(), 2);
 
 		game.SetPause(true);
 		Vector3 before = handler.transform.position;
@@ -166,5 +170,11 @@ public class CameraTests : GameTest
 		Assert.False(fly.gameObject.activeSelf);
 		Assert.Equal(excavator, camera.parent);
 		Assert.True(Vector3.Distance(fly.ExitAnimationPosition.transform.position, camera.position) < 0.01f);
+
+		// Enabled again, it takes the camera and flies anew.
+		fly.gameObject.SetActive(true);
+		host.Run(0.2f);
+		Assert.True(fly.gameObject.activeSelf);
+		Assert.Equal(fly.transform, camera.parent);
 	}
 }

@@ -190,4 +190,16 @@ public class ControlTests : GameTest
 		Push(Right, 0, -0.5f);
 		Assert.Equal(30 * 0.02f, Step(driver.Boom.rotateObjHost, Right, 0.28f, 0.97f), 4);
 	}
+
+	[Fact]
+	public void AStickHeldWhileASecondFingerRestsElsewhereTurnsItsJointAndNotTheCamera()
+	{
+		StartJob();
+		RotateObjects boom = driver.Boom.rotateObjHost;
+		Run("touch 904 238 512 500", "touch 904 238 512 500");
+		float was = boom.curAngle;
+		Run("touch 904 238 512 500");
+		Assert.Equal(30 * 0.75f * 0.02f, boom.curAngle - was, 4);
+		Assert.True(Game.lockedOnJoyStick);
+	}
 }

@@ -189,8 +189,8 @@ public class CameraAnimation : MonoBehaviour {
             foreach (GameObject g in ToDeativeAfterAnimation)
                 g.SetActive(false);
         }
-        // Left true, so a later StartAnimation or re-enable will drive the flight again.
-        animation_started = true;
+        // Cleared, so a re-enable waits for InitAnimation to restart the flight.
+        animation_started = false;
         gameObject.SetActive(false);
 
     }

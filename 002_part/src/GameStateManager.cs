@@ -166,8 +166,8 @@ public class GameStateManager : MonoSingleton<GameStateManager>
 		public enum TouchInputEvent{Tapped, ZoomedIn, ZoomedOut, Panned, Swiped,QuickSwiped, Ended};
 	
 		/// <summary>
-		/// Runs per frame for one or two touches; a touch outside both rects releases both sticks,
-		/// so a later touch in the same frame can re-grab one.
+		/// Runs per frame for one or two touches; a touch outside both rects releases both sticks
+		/// unless a stick is already held this frame, and a later touch in the same frame can re-grab one.
 		/// </summary>
 		void CheckForJoyStick()
 		{
@@ -212,6 +212,7 @@ public class GameStateManager : MonoSingleton<GameStateManager>
 						lockedOnJoyStick = true;
 					}
 					else 
+					if(!leftHandled && !rightHandled)
 					{
 						JoyStickHandler.UnHandleJoySticks(false);
 						leftHandled = false;
@@ -297,8 +298,9 @@ public class GameStateManager : MonoSingleton<GameStateManager>
 			Vector3 point2 = t2.position;
 			Vector3 midPosition = point1+point2;
 			float distance = Vector3.Distance(point1, point2);
-			// prevDistance only updates while both fingers move, so on a fresh pinch the first
-			// delta is measured from the previous gesture's last distance.
+			// prevDistance updates while both fingers move, and starts anew when a finger goes down.
+			if(t1.phase == TouchPhase.Began || t2.phase == TouchPhase.Began)
+				prevDistance = distance;
 			ZoomDelta = distance - prevDistance; 
 			if(t1.phase == TouchPhase.Moved && t2.phase == TouchPhase.Moved)
 			{
