@@ -132,6 +132,23 @@ public class SandboxTests : GameTest
 	}
 
 	[Fact]
+	public void TheCutScenesCopyGivesEachPartItsEffectWhateverTheMachinesChildOrder()
+	{
+		// The machine lists its body after its tracks, the copy before them.
+		Action build = Player.Scenes[Scenes.Sandbox];
+		MoveToExcavator move = null;
+		Player.Scenes[Scenes.Sandbox] = () =>
+		{
+			build();
+			foreach (Transform part in Scenes.Excavator) if (part.name == "Body") { part.parent = null; part.parent = Scenes.Excavator; }
+			move = (MoveToExcavator)UnityEngine.Object.FindObjectOfType(typeof(MoveToExcavator));
+		};
+		Sandbox(0);
+		foreach (Transform copy in move.transform)
+			if (copy.GetComponent<MeshFilter>() != null) Assert.NotNull(copy.GetComponent<TeleportEffect>());
+	}
+
+	[Fact]
 	public void AMedallionRunWithAGoldAndABronzeCoinPaysThirtyCreditsAndShowsTheBanner()
 	{
 		Sandbox(100);

@@ -30,18 +30,19 @@ public class Experiment : MonoBehaviour
         MeshFilter[] dests = dest.GetComponentsInChildren<MeshFilter>();
         MeshFilter[] sources = GetComponentsInChildren<MeshFilter>();
 
-        for (int x = sources.Length, i = 0; i < x; ++i)
+        for (int x = sources.Length, i = 0; i < dests.Length; ++i)
         {
-            // The inner loop starts at i, so a mesh only matches at its own index or later, and
-            // dests must be at least as long as sources.
-            for (int j = i; j < x; ++j)
+            // Each dest takes the first source of its mesh name not yet taken, wherever it sits.
+            for (int j = 0; j < x; ++j)
             {
-                if (dests[i].sharedMesh.name == sources[j].sharedMesh.name)
+                if (sources[j] != null && dests[i].sharedMesh.name == sources[j].sharedMesh.name)
                 {
                     Transforms t = new Transforms();
                     t.source = sources[j].transform;
                     t.dest = dests[i].transform;
                     transforms.Add(t);
+                    sources[j] = null;
+                    break;
                 }
             }
         }

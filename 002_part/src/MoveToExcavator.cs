@@ -103,22 +103,24 @@ public class MoveToExcavator : MonoBehaviour {
 	{
 		// Find Animated Children              
 		MeshFilter[] mfR = dest.GetComponentsInChildren<MeshFilter>(); 
-		// Meshes are paired by shared mesh name, so mesh names under dest must match these. mfR is
-		// indexed with this object's count, so dest needs at least as many meshes.
+		// Meshes are paired by shared mesh name, so mesh names under dest must match these; each
+		// mesh under dest takes the first copy of its name not yet taken, wherever it sits.
 		MeshFilter[] mfE = GetComponentsInChildren<MeshFilter>();
 		
 		int l = mfE.Length;
-		for(int i =0; i< l; i++)
+		for(int i =0; i< mfR.Length; i++)
 		{
-			for(int k = i; k< l; k++)
+			for(int k = 0; k< l; k++)
 		    {
-				if(mfR[i].sharedMesh.name == mfE[k].sharedMesh.name)
+				if(mfE[k] != null && mfR[i].sharedMesh.name == mfE[k].sharedMesh.name)
 				{
 					Transforms t = new Transforms();
 					t.source = mfE[k].transform;
 					t.effect = t.source.gameObject.AddComponent<TeleportEffect>();
 					t.dest = mfR[i].transform; 
 					transforms.Add(t);
+					mfE[k] = null;
+					break;
 				}
 			}
 		}
