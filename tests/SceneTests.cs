@@ -84,9 +84,10 @@ public class SceneTests : GameTest
 	[Fact]
 	public void CodeLockJudgesTheOrderOfTheFourCollidersAfterItsWindow()
 	{
-		// Colliders 0 to 3 lie under x 200, 400, 600 and 800 across the middle of the screen.
+		// Colliders 0 to 3 lie under x 200, 400, 600 and 800 across the middle of the screen; the window
+		// starts at the first hit, so a code entered five seconds after the scene opened is judged whole.
 		Open<Code>(Scenes.CodeLock);
-		Run("mouse 400 384", "mouse 200 384", "mouse 600 384", "mouse 800 384", "mouse 100 700");
+		Run("wait 4.6", "mouse 400 384", "mouse 200 384", "wait 0.4", "mouse 600 384", "mouse 800 384", "mouse 100 700");
 		Assert.Contains("Label: Failed", Run("wait 5"));
 		Run("mouse 200 384", "mouse 400 384", "mouse 600 384", "mouse 800 384", "mouse 100 700");
 		Assert.DoesNotContain("Label: Success", Run("wait 1"));
@@ -110,6 +111,44 @@ public class SceneTests : GameTest
 		host.Run(1.1f);
 		Assert.True(fire.lastBall == null);
 		Assert.True(ball == null);
+
+		// A click in a frame with no physics step throws a ball too.
+		Time.timeScale = 0;
+		Run("mouse 512 384 press");
+		Assert.True(fire.lastBall != null);
+	}
+
+	[Fact]
+	public void PoseCopyPairsEachDestMeshWithOneCopyMeshOfItsNameInAnyOrder()
+	{
+		// Dest lists Stick, Boom, Stick; the copy Boom and three Sticks, the last with no match, so it stays.
+		Action build = Player.Scenes[Scenes.PoseCopy];
+		Transform[] own = null, dest = null;
+		Player.Scenes[Scenes.PoseCopy] = () =>
+		{
+			build();
+			Experiment pose = (Experiment)UnityEngine.Object.FindObjectOfType(typeof(Experiment));
+			Transform boom = pose.dest.GetComponentsInChildren<MeshFilter>()[0].transform, stick = pose.transform.GetComponentsInChildren<MeshFilter>()[1].transform;
+			boom.parent = null;
+			boom.parent = pose.dest;
+			Copy(stick, pose.dest, new Vector3(0, 9, 0));
+			Copy(stick, pose.transform, Vector3.one);
+			Copy(stick, pose.transform, Vector3.one);
+			own = Array.ConvertAll(pose.GetComponentsInChildren<MeshFilter>(), f => f.transform);
+			dest = Array.ConvertAll(pose.dest.GetComponentsInChildren<MeshFilter>(), f => f.transform);
+		};
+		Open<Experiment>(Scenes.PoseCopy);
+		Assert.Equal(dest[1].position, own[0].position);
+		Assert.Equal(dest[0].position, own[1].position);
+		Assert.Equal(dest[2].position, own[2].position);
+		Assert.Equal(Vector3.one, own[3].position);
+	}
+
+	static void Copy(Transform part, Transform parent, Vector3 at)
+	{
+		Transform copy = ((GameObject)UnityEngine.Object.Instantiate(part.gameObject)).transform;
+		copy.parent = parent;
+		copy.position = at;
 	}
 
 	/// <summary>A web proxy on this machine: answers every request with an empty 200 and keeps its request line.</summary>

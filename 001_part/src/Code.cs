@@ -63,7 +63,8 @@ public class Code : MonoBehaviour {
 		}
 
 		//start our coroutine
-		StartCoroutine ("EnableColliders");
+		if (collidersArray.Count > 0)
+			StartCoroutine ("EnableColliders");
 	}
 
 	//our code checker
@@ -91,6 +92,7 @@ public class Code : MonoBehaviour {
 					nouse = true;
 				}
 			}
+			showCodeSuccess = showFailiure = false;
 			if (!nouse)
 				showCodeSuccess = true; //used for giving feedback
 			else

@@ -30,7 +30,7 @@ public class TestMouseFire : MonoBehaviour {
 		Debug.DrawRay (ray.origin, ray.direction * 100, Color.blue);
 	}
 	
-	void FixedUpdate () {
+	void Update () {
 
 		// Only one ball exists at a time; a new click is ignored until DestroyBall clears
 		// lastBall.
