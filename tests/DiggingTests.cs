@@ -91,6 +91,9 @@ public class DiggingTests : GameTest
 		Assert.Equal(-0.4f, ground.vertices[5 * 13 + 7].y, 3);
 		Assert.Equal(0f, ground.vertices[6 * 13 + 8].y, 3);
 		Assert.Equal(3.6f, digging.dirtAmount, 3);
+		// A corner of the dent now sits on sloped faces, so its normal leans but still points up.
+		Vector3 corner = ground.normals[5 * 13 + 5];
+		Assert.True(corner.y > 0 && corner.y < 0.99f, corner.ToString());
 		RaycastHit hit;
 		Assert.True(GameObject.Find("Grid").collider.Raycast(new Ray(new Vector3(0, 5, 0), Vector3.down), out hit, 10));
 		Assert.Equal(-0.4f, hit.point.y, 3);

@@ -12,9 +12,10 @@ public class AssignCOG : MonoBehaviour {
         // Sets the rigidbody's centre of mass, in its local space, to this transform's local
         // position.
         rigidBody.centerOfMass = transform.localPosition;
+        StartCoroutine(Deactivate());
 	}
 
-    IEnumerable Update()
+    IEnumerator Deactivate()
     {
         yield return 1;
         gameObject.SetActive(false);

@@ -205,6 +205,7 @@ public class DeformMesh {
                 mesh.RecalculateNormals();
             }else if (calculateNormalsManually) {
 				CalculateNormals (true);
+				mesh.normals = Normals;
 			}
 			if (calculateBounds) {
                 mesh.RecalculateBounds();

@@ -49,7 +49,7 @@ public class Morph
 		{					
 			Transform obj = (Transform)UnityEngine.Object.Instantiate(toObj);
 						
-			Vector3[] toPrefabVertices = obj.GetComponent<MeshFilter>().mesh.vertices;
+			Vector3[] toPrefabVertices = obj.GetComponent<MeshFilter>().sharedMesh.vertices;
 			ToVerticesPrimary = new Vector3[toPrefabVertices.Length];
 			if (UpdateTransform)
 			{
