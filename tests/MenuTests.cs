@@ -64,6 +64,11 @@ public class MenuTests : GameTest
 		Assert.Equal(0.5f, music.volume);
 		Run("click 0");
 		Assert.Equal(0.5f, Game.audio.volume);
+		// Unity sends OnGUI again for the repaint in the frame of a drag; the change still counts.
+		Run("mouse 500 394.5 press");
+		Find<OptionsWindow>().OnGUI();
+		Run("wait 0.1");
+		Assert.Equal(0.25f, music.volume);
 
 		Assert.Contains("Texture: HelpImageISO", Run("click HelpButton", "click HelpImageNextButon"));
 		Assert.Contains("Texture: HelpImageSAE", Run("click HelpImageISOBackButon"));
@@ -74,7 +79,7 @@ public class MenuTests : GameTest
 		Assert.Equal((int)OptionsData.ControlType.SAE, PlayerPrefs.GetInt("AnnODCT"));
 		Assert.Equal(1, PlayerPrefs.GetInt("AnnODAC"));
 		Assert.Equal(500f, PlayerPrefs.GetFloat("AnnODSV"));
-		Assert.Equal(500f, PlayerPrefs.GetFloat("AnnODMV"));
+		Assert.Equal(250f, PlayerPrefs.GetFloat("AnnODMV"));
 		Assert.Equal(500f, PlayerPrefs.GetFloat("AnnODEV"));
 	}
 

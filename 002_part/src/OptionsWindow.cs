@@ -306,16 +306,11 @@ public class OptionsWindow : MonoBehaviour
                     MusicFXLable.Show();
                     EngineFXLable.Show();
 
-                    // Each old value is captured right before its slider, so LateUpdate sees a
-                    // difference only for frames where a drag moved it.
-                    oldSFXV = SoundFXVolume;
                     // Max before min puts 1000 at the top of the vertical slider.
                     SoundFXVolume = GUI.VerticalSlider(rcSoundFXSlider, SoundFXVolume, 1000, 0);
 
-                    oldMFXV = MusicFXVolume;
                     MusicFXVolume = GUI.VerticalSlider(rcMusicFXSlider, MusicFXVolume, 1000, 0);
 
-                    oldEFXV = EngineFXVolume;
                     EngineFXVolume = GUI.VerticalSlider(rcEngineFXSlider, EngineFXVolume, 1000, 0);
 
                     GUI.skin = prevSkin;
@@ -391,5 +386,11 @@ public class OptionsWindow : MonoBehaviour
                 audio.PlayOneShot(EngineFX);
 
         }
+
+        // The old values are taken once a frame, after the checks, so a drag in any of the frame's
+        // OnGUI passes (the repaint pass too) shows as a difference here.
+        oldSFXV = SoundFXVolume;
+        oldMFXV = MusicFXVolume;
+        oldEFXV = EngineFXVolume;
 	}
 }
