@@ -20,17 +20,35 @@ public class CalibrationWindow : MonoBehaviour
 
     public GameObject[] EnableOnExit;
 
+    // The layout and exit targets that a job opens the window with, kept at the first opening from
+    // options and put back at the next opening from a job.
+    Rect jobBackgroundImageRect, jobBackgroundRect, jobBackButtonRect;
+    GameObject jobExit, jobCalibrateExit;
+
     void OnEnable()
     {
         if (GameStateManager.Instance.CalibrationFromOptionsWindow)
         {
-
+            if (jobExit == null)
+            {
+                jobBackgroundImageRect = CalibrationBackgroundData.ImageRect;
+                jobBackgroundRect = CalibrationBackgroundData.rect;
+                jobBackButtonRect = CalibrationBackButon.rect;
+                jobExit = EnableOnExit[0];
+            }
             CalibrationBackgroundData.ImageRect = new Rect(0, 0, 1024, 768);
             CalibrationBackgroundData.rect = new Rect(0, 0, 1024, 768);
             CalibrationBackButon.rect = new Rect(437, 633, 130, 105);
             // EnableOnExit must have at least one element. Slot 0 is redirected so that exiting
             // returns to the options window.
             EnableOnExit[0] = OptionsWindow;
+        }
+        else if (jobExit != null)
+        {
+            CalibrationBackgroundData.ImageRect = jobBackgroundImageRect;
+            CalibrationBackgroundData.rect = jobBackgroundRect;
+            CalibrationBackButon.rect = jobBackButtonRect;
+            EnableOnExit[0] = jobExit;
         }
     }
     void OnCustomCalibration()
@@ -41,6 +59,8 @@ public class CalibrationWindow : MonoBehaviour
             Callibrate callibrate = CalliberateObject.GetComponent<Callibrate>();
             // The calibrate screen's first exit target is also pointed back to options, and its
             // camera is set up for the current level.
+            if (jobCalibrateExit == null)
+                jobCalibrateExit = callibrate.enableOnExit[0];
             callibrate.enableOnExit[0] = OptionsWindow;
             callibrate.Initialize();
             gameObject.SetActive(false);
@@ -48,6 +68,8 @@ public class CalibrationWindow : MonoBehaviour
         else
         {
             CalliberateObject.SetActive(true);
+            if (jobCalibrateExit != null)
+                CalliberateObject.GetComponent<Callibrate>().enableOnExit[0] = jobCalibrateExit;
             gameObject.SetActive(false);
         }
     }

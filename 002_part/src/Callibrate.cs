@@ -49,6 +49,8 @@ public class Callibrate : MonoBehaviour
         // game was paused. The saved scale is put back after the first wait.
         oldTimeScale = Time.timeScale;
         Time.timeScale = 1;
+        // Wider smoothing window while calibrating. OnCalibrate sets it back to 0.02 s.
+        GameStateManager.Instance.LowPassKernelWidthInSeconds = 0.05f;
 
         StartCoroutine("CheckForSameValue");
     }
@@ -67,9 +69,6 @@ public class Callibrate : MonoBehaviour
         CalibrationBackgroundData.rect = new Rect(0, 0, 1024, 768);
         CalibrationBackgroundData.ImageRect = new Rect(0, 0, 1024, 768);
         CalibrationBackgroundData.type = GUIItemData.Type.Image;
-
-        // Wider smoothing window while calibrating. OnCalibrate sets it back to 0.02 s.
-        GameStateManager.Instance.LowPassKernelWidthInSeconds = 0.05f;
     }
 
     private void LateUpdate()
