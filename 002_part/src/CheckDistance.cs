@@ -28,9 +28,10 @@ public class CheckDistance : MonoBehaviour {
 	}
 	
 	private void OnTriggerExit(Collider c){
+		// Any other trigger leaves the two equal, so it moves nothing.
+		lastPassed = justpassedCheckpoint;
 		for(int i =0; i < Checkpoints.Length; i++){
 			if(c.gameObject == Checkpoints[i].gameObject){
-				lastPassed = justpassedCheckpoint;
 				justpassedCheckpoint = i;
 			}
 		}

@@ -117,8 +117,8 @@ public class ProgressBar
 	/// <param name="Count">Change from the callee</param>
 	public void SetProgressBar ( int Count)
 	{
-		// SetProgressBar adds nCount steps on top of the last target width, unlike SetIncrement,
-		// which sets an absolute width.
+		// SetProgressBar sets the width to nCount steps, as SetIncrement does, but also for a
+		// repeat of the current count.
 		nCount = Count;
 		// Check for valid number of increments
 		if(nCount > numberOfIncrements)
@@ -130,7 +130,7 @@ public class ProgressBar
 		animateUpdate=true; // Start aimation
 		t=0.0f;				// Init T to 0
 		// Compute new width according to incremental
-		newVal = newVal + incremental;
+		newVal = incremental;
 	}
 
 	/// <summary>
@@ -171,8 +171,8 @@ public class ProgressBar
 	{
 		// Increment to count of Hits and check for valid increment
 		nCount++;
-		// Past the last step the count still rises but the width stays put.
-		if (nCount > numberOfIncrements)
+		// Past the last step, or still below the first, the count still rises but the width stays put.
+		if (nCount <= 0 || nCount > numberOfIncrements)
 			return;
 		// Calculate the incremental (how much to animate)
 		incremental = (background.rect.width - xMargin - xMargin) / (float)numberOfIncrements;
@@ -192,8 +192,8 @@ public class ProgressBar
 	{
 		// Decrement count of Hits and check for valid increment
 		nCount--;
-		// Below zero the count still falls but the width stays put.
-		if (nCount < 0)
+		// Below zero, or still past the last step, the count still falls but the width stays put.
+		if (nCount < 0 || nCount >= numberOfIncrements)
 			return;
 
 		// Reduce the incremental (how much to animate)
