@@ -133,7 +133,7 @@ public class ChuksMessageScript : MonoBehaviour
                     if (c == '{')
                     {
                         TextToDisplay = string.Empty;
-                        zero = i + 1;
+                        zero = i;
                         continue;
                     }
 

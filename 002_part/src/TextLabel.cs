@@ -96,9 +96,7 @@ public class TextLabel
 				int lessThanSign = TextToDisplay.IndexOf ("<");
 				TextToDisplay = Text.Substring (0, lessThanSign);
 
-				// Update toVal so that interpolation can be continued
-				toVal -= 1;
-
+				// toVal already leaves every marker out, so it stays as it is.
 				pause = true;
 				p = pauseTime;
 				return;

@@ -88,15 +88,15 @@ public class TimeManager
 	public void Pause()
 	{
 		timing = false;
-		// The current time is kept as the new end, in seconds.
-		EndTime = timer;
+		// The current time is kept as the new start, in seconds.
+		StartTime = timer;
 	}
 
 	public void UnPause()
 	{
 		timing = true;
-		// StartTimer expects minutes, but StartTime and EndTime are stored in seconds.
-		StartTimer (StartTime, EndTime);
+		// StartTimer expects minutes, and StartTime and EndTime are stored in seconds.
+		StartTimer (StartTime / 60.0f, EndTime / 60.0f);
 	}
 
 	/// <summary>
