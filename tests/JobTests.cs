@@ -173,4 +173,31 @@ public class JobTests : GameTest
 		Game.gui.gameObject.SetActive(false);
 		Assert.True(Game.IsPaused());
 	}
+
+	[Fact]
+	public void AFlagThatAnimatesRisesAndSparksBeforeItGoesAndOneWithATextureSlidesItAcross()
+	{
+		Profile();
+		Load(Scenes.FirstJob);
+		CollectableObject first = Scenes.Job.Collectables[0].GetComponent<CollectableObject>(), second = Scenes.Job.Collectables[1].GetComponent<CollectableObject>();
+		first.animateCollected = true;
+		first.CollectionParticles = new GameObject("Sparks").transform;
+		second.animateTexture = true;
+		second.texture = new Texture2D { name = "FlagBanner" };
+		second.TextureSpeed = 2000;
+		Run("wait 6");
+		Vector3 start = first.transform.position;
+		Scenes.Excavator.position = start;
+		Run("wait 0.3");
+		Assert.True(first.gameObject.activeSelf && first.transform.position != start && GameObject.Find("Sparks(Clone)") == null);
+		Run("wait 0.5");
+		Assert.True(first.gameObject.activeSelf && GameObject.Find("Sparks(Clone)") != null);
+		Run("wait 1");
+		Assert.True(!first.gameObject.activeSelf && GameObject.Find("Sparks(Clone)") == null);
+
+		Scenes.Excavator.position = second.transform.position;
+		Assert.Contains("Texture: FlagBanner", Run("wait 0.1"));
+		Run("wait 2");
+		Assert.False(second.gameObject.activeSelf);
+	}
 }

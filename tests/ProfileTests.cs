@@ -63,4 +63,16 @@ public class ProfileTests : GameTest
 		host.Start();
 		Assert.Contains("Welcome To Scoop", string.Join("\n", Host.Drawn()));
 	}
+
+	[Fact]
+	public void AReloadWithNoSavedCountLeavesNoProfileBehind()
+	{
+		host.Start();
+		Run("click SetProfile");
+		Create("Ann");
+		Run("click SelectProfile");
+		PlayerPrefs.DeleteKey("profileCount");
+		Assert.Equal(0, Count(Run("click Play", "click BackButton", "click SetProfile"), "Toggle "));
+		Assert.Empty(GameStateManager.Instance.profileManager.profiles);
+	}
 }

@@ -164,5 +164,15 @@ public class SandboxTests : GameTest
 		MedallionData anns = Game.profileManager.profiles[0].medallionData[0];
 		anns.Load();
 		Assert.Equal(1, anns.MedallionCompleted);
+
+		// With Bob's first medallion done, the two coins left never share a spot, however often the coins are placed again.
+		PlayerPrefs.SetInt("BobJD0MC", 1);
+		GameObject[] coins = Scenes.Medallions.MedallionInGameCoins;
+		for (int i = 0; i < 30; i++)
+		{
+			Scenes.Medallions.enabled = false;
+			Scenes.Medallions.enabled = true;
+			Assert.NotEqual(coins[1].transform.position, coins[2].transform.position);
+		}
 	}
 }

@@ -70,6 +70,18 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void ThePicturesOfHowToHoldTheDeviceGoOnAfterBeingSwitchedOffAndOnAgain()
+	{
+		Load(Scenes.Tutorial);
+		GameObject pictures = Stage("TutorialStart").EnableOnStart[1];
+		Until(() => pictures.activeSelf);
+		Assert.Contains("Texture: HoldFlat", Run("wait 0.5"));
+		pictures.SetActive(false);
+		pictures.SetActive(true);
+		Assert.Contains("Texture: TiltForward", Run("wait 1.2"));
+	}
+
+	[Fact]
 	public void TheOpeningMessageGrowsAChangeAtATimeThenSwitchesOnTheFlagAndItselfOffAndStaysInTheHistory()
 	{
 		Load(Scenes.FirstJob);

@@ -34,18 +34,23 @@ public class CollectableObject : MonoBehaviour
     MeshRenderer meshRenderer;
 
     public bool setCheckpoint;
+    bool animateCollectedSet, rotatingSet;
     void Awake()
     {
         meshRenderer = GetComponent<MeshRenderer>();
+        animateCollectedSet = animateCollected;
+        rotatingSet = rotating;
     }
     void OnEnable()
     {
-        // Restore visibility, collider and timers so a pickup hidden by an earlier collection can
-        // be collected again when re-enabled.
+        // Restore visibility, collider, animation flags and timers so a pickup hidden by an
+        // earlier collection can be collected again when re-enabled.
         if(meshRenderer)
             meshRenderer.enabled = true;
        
         collider.enabled = true;
+        animateCollected = animateCollectedSet;
+        rotating = rotatingSet;
         t = 0;
         moveUp = true;
         if (texture)
@@ -159,11 +164,12 @@ public class CollectableObject : MonoBehaviour
                 startAnimateCollection = true;
             if (animateTexture)
             {
+                startAnimtingTexture = true;
                 if (meshRenderer)
                     meshRenderer.enabled = false;
                 collider.enabled = false;
             }
-            else
+            else if (!animateCollected)
                 gameObject.SetActive(false);
 
             // Restart the rise timer from zero for this collection.

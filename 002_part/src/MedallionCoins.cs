@@ -34,11 +34,11 @@ public class MedallionCoins : MonoBehaviour
     }
 
     /// <summary>
-    /// The list is never cleared, so enabling again adds duplicate indices, which may place two
-    /// coins on one spot.
+    /// The list is filled anew on each enable, so no two coins share a spot.
     /// </summary>
     private void OnEnable()
     {
+        MedallionPosList.Clear();
         for (int i = 0; i < medallionData.Length; i++)
         {
             MedallionPosList.Add(i);

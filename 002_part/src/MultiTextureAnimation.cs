@@ -43,6 +43,7 @@ public class MultiTextureAnimation : MonoBehaviour
 		curTexture = textures[0].texture;
 		changed = true;
         curCycle = 0;
+        displayed = false;
 	}
 
     public void OnGUI()

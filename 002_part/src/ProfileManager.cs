@@ -83,7 +83,7 @@ public class ProfileManager
     }
     /// <summary>
     /// Destroys the in-memory objects and rebuilds from PlayerPrefs. A missing count reads as 0 and
-    /// leaves the destroyed entries in the list.
+    /// leaves the list empty.
     /// </summary>
     public void LoadProfiles()
     {
@@ -91,6 +91,7 @@ public class ProfileManager
         {
             GameObject.Destroy(data.gameObject);
         }
+        profiles.Clear();
 		
 		currentProfile = null;
 	 
@@ -98,7 +99,6 @@ public class ProfileManager
         int count = PlayerPrefs.GetInt("profileCount");
         if (count > 0)
         {
-            profiles.Clear();
             for (int i = 0; i < count; ++i)
             {
                 string name = PlayerPrefs.GetString("username" + i);
