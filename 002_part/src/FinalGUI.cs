@@ -77,7 +77,8 @@ public class FinalGUI : MonoBehaviour
     {
         MonoSingleton<GameStateManager>.Instance.PlaySound(click);
         // The one-second delay lets the click sound play before the next level starts loading.
-        Invoke("LoadLevel", 1f);
+        if (!IsInvoking("LoadLevel"))
+            Invoke("LoadLevel", 1f);
 
     }
 
@@ -125,8 +126,6 @@ public class FinalGUI : MonoBehaviour
 
     void LoadLevel()
     {
-        // The level is loaded asynchronously, and Invoke fires once per press, so repeated presses
-        // each start a load.
         Application.LoadLevelAsync(nextLevel);
     }
 }

@@ -56,7 +56,8 @@ public class FinalGUI1 : MonoBehaviour
     {
         MonoSingleton<GameStateManager>.Instance.PlaySound(click);
         // Waits one second so the click sound is heard before loading.
-        Invoke("LoadLevel", 1f);
+        if (!IsInvoking("LoadLevel"))
+            Invoke("LoadLevel", 1f);
     }
 
     private void OnFacebookButton()

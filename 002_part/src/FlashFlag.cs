@@ -18,7 +18,7 @@ public class FlashFlag : MonoBehaviour
 	public Transform[] objs;
 	
 	private int j = 0;
-	private int k = 0;
+	private int k = -1;
 	
 	private bool waitBetween;
 	private bool waitEnd;

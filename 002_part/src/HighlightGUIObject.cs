@@ -32,6 +32,7 @@ public class HighlightGUIObject : MonoBehaviour
 		c.a = 0;
 		t = 0;
 		ping = true;
+		pong = false;
         highlightTexture.InitTextureRect(new Rect(0,0,highlightTexture.rect.width, highlightTexture.rect.height));
 	}
 

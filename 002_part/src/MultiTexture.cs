@@ -42,7 +42,7 @@ public class MultiTexture
                 guiColor = Color.Lerp(guiColor, highlightColor, time);
 
             }
-            if (pong)
+            else if (pong)
             {
                 time += Time.deltaTime * highlightSpeed;
                 if (time >= 1.0f)

@@ -141,9 +141,9 @@ public class ShowTaskText : MonoBehaviour
         }
 
         
-        // Alpha starts at 0 so the fade begins invisible, but t is not reset here. A re-enable
-        // after an interrupted fade starts part way in.
+        // Alpha and t start at 0 so the fade begins invisible.
         color.a = 0;
+        t = 0;
         StartCoroutine("Fade");
         //set gui content and position
         backGround.content.text = messages[TextIndex];
