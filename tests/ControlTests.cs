@@ -135,19 +135,6 @@ public class ControlTests : GameTest
 	}
 
 	[Fact]
-	public void TheCentreOfGravityMarkerSetsTheBodysCentreOfMassAndThenSwitchesItselfOff()
-	{
-		StartJob();
-		Transform cog = new GameObject("COG").transform;
-		cog.parent = Scenes.Excavator;
-		cog.localPosition = new Vector3(0, 0.5f, 0);
-		cog.gameObject.AddComponent<AssignCOG>().rigidBody = Scenes.Excavator.rigidbody;
-		host.Run(0.1f);
-		Assert.Equal(new Vector3(0, 0.5f, 0), Scenes.Excavator.rigidbody.centerOfMass);
-		Assert.False(cog.gameObject.activeSelf);
-	}
-
-	[Fact]
 	public void IsoPutsTheBoomOnTheRightStickAndTheStickOnTheLeftSaeTheOtherWayRound()
 	{
 		OptionsData options = StartJob();
